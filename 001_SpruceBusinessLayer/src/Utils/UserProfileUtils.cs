@@ -1,0 +1,13 @@
+using System.Dynamic;
+
+namespace Spruce.BusinessLayer.Utils
+{
+    public static class UserProfileUtils
+    {
+        public static string ToFullName(string firstName, string lastName)
+        {
+            var fullName = firstName + " " + lastName;
+            return string.IsNullOrWhiteSpace(fullName) ? null : fullName;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Spruce.BusinessLayer.WebsiteApi
+{
+    using Newtonsoft.Json;
+
+    public class UploadResultsResponse
+    {
+        [JsonProperty("isCompleted")]
+        public bool IsCompleted { get; set; }
+    }
+}

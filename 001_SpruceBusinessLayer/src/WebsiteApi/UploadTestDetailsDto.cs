@@ -1,0 +1,7 @@
+namespace Spruce.BusinessLayer.WebsiteApi
+{
+    public class UploadTestDetailsDto
+    {
+        public string id { get; set; }
+    }
+}

@@ -1,0 +1,36 @@
+using System.Configuration;
+using System.Data.Entity;
+using Spruce.DataLayer.Migrations;
+
+namespace Spruce.DataLayer.DataAccess
+{
+    public class Entities : DbContext
+    {
+        private static readonly int DefaultCommandTimeout = 100;
+        public Entities() : this(DefaultCommandTimeout)
+        {
+
+        }
+
+        public Entities(int commandTimeout) : base(new DbConnectionFactory().Create(ConfigurationManager.ConnectionStrings["Connection"].ConnectionString), false)
+        {
+            Configuration.LazyLoadingEnabled = true;
+            Configuration.ProxyCreationEnabled = true;
+            Database.CommandTimeout = commandTimeout;
+            Database.Initialize(false);
+        }
+
+
+        protected override void OnModelCreating(DbModelBuilder modelBuilder)
+        {
+
+          
+            var migrateDatabaseToLatestVersion = new MigrateDatabaseToLatestVersion<Entities, Spruce.DataLayer.Migrations.Configuration>();
+            Database.SetInitializer(migrateDatabaseToLatestVersion);
+        }
+
+        public DbSet<Model.TestResultEntity> TestResults { get; set; }
+
+        public DbSet<Model.DeviceEntity> UsedDevices { get; set; }
+    }
+}

@@ -1,0 +1,5 @@
+using System.Data.SqlClient;
+namespace Spruce.DataLayer
+{
+    public enum DeviceType { RS2, RS300, RS800, SN1027, ALPHA310, ALPHA516, ALPHA830, UnknownCom}
+}

@@ -1,0 +1,28 @@
+namespace Spruce.DataLayer.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.3-40302")]
+    public sealed partial class TestDetails_AddDeviceTestId : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(TestDetails_AddDeviceTestId));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201808161007589_TestDetails_AddDeviceTestId"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

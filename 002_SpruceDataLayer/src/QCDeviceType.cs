@@ -1,0 +1,23 @@
+using System.ComponentModel;
+using System.Data.SqlClient;
+namespace Spruce.DataLayer
+{
+    [TypeConverter(typeof(EnumDescriptionTypeConverter))]
+    public enum QCDeviceType
+    {
+        [Description("Alpha Track")]
+        AlphaTrack,
+
+        [Description("Activated Charcoal")]
+        ActivatedCharcoal,
+
+        [Description("Liquid Scintillation")]
+        LiquidScintillation,
+
+        [Description("Continuous Radon Monitor")]
+        ContinuousRadonMonitor,
+
+        [Description("Electret Ion Chamber")]
+        ElectretIonChamber
+    }
+}

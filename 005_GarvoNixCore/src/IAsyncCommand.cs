@@ -1,0 +1,7 @@
+using System.Threading.Tasks;
+using System.Windows.Input;
+
+public interface IAsyncCommand : ICommand
+{
+    Task ExecuteAsync(object parameter);
+}

@@ -1,0 +1,10 @@
+using Spruce.BusinessLayer;
+
+namespace GarvoNix.Core.ViewModel
+{
+    public class ActiveDeviceDownloadParams
+    {
+        public TestId TestId { get; set; }
+        public bool CompleteTest { get; set; }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Threading.Tasks;
+using GalaSoft.MvvmLight.CommandWpf;
+using GalaSoft.MvvmLight.Views;
+using Spruce.BusinessLayer;
+using Spruce.BusinessLayer.Extensions;
+using Spruce.BusinessLayer.Xml;
+using GarvoNix.Core.Properties;
+using GarvoNix.Core.ViewModel.Messages;
+
+namespace GarvoNix.Core.ViewModel.Utils
+{
+	public class ExceptionHandlerHelper
+	{
+		public static event EventHandler<UnobservedTaskExceptionEventArgs> UnobservedException;
+
+		public static void SendReportAboutException(object sender, Exception exception)
+		{
+			UnobservedException?.Invoke(sender, new UnobservedTaskExceptionEventArgs(new AggregateException(exception)));
+		}
+
+		public static async Task<bool> ShowExceptionDialogIfNeed(object sender, IDialogService dialogService, Exception exception)
+		{
+			if (ExceptionManager.IsKnownExceptionStatic(exception))
+			{
+				await dialogService.ShowError(exception, "Error", Resources.Ok, null);
+			}
+			else
+			{
+				bool res = await dialogService.ShowMessage(
+					Resources.UnexpectedErrorMessageTemplate,
+					Resources.Error, Resources.SendReport, Resources.Cancel, null);
+				return res;
+			}
+
+			return false;
+		}
+
+		public static async Task ShowEndSendReport(object sender, IDialogService dialogService, Exception exception)
+		{
+			var res = await ShowExceptionDialogIfNeed(sender, dialogService, exception);
+			if (res)
+			{
+				SendReportAboutException(sender, exception);
+			}
+		}
+	}
+}

@@ -1,0 +1,24 @@
+/*
+ * Code-behind for the ActiveDeviceDownloadDataView control; its constructor loads the XAML markup,
+ * connecting named elements and any declared event handlers.
+ */
+using System.Windows;
+using System.Windows.Controls;
+using Xceed.Wpf.Toolkit;
+using GarvoNix.WPF.Views;
+
+namespace GarvoNix.WPF.Views
+{
+    /// <summary>
+    /// Interaction logic for ActiveDeviceDownloadDataView.xaml
+    /// </summary>
+    public partial class ActiveDeviceDownloadDataView : UserControl
+    {
+        public ActiveDeviceDownloadDataView()
+        {
+            InitializeComponent();
+        }
+    }
+
+
+}

@@ -1,0 +1,23 @@
+/*
+ * Code-behind for the device settings control; its only logic is the constructor, which loads the
+ * XAML layout and wires up named elements.
+ */
+using System.Windows.Controls;
+using Spruce.DataLayer;
+using GarvoNix.Core.ViewModel;
+
+namespace GarvoNix.WPF.Views
+{
+    /// <summary>
+    /// Interaction logic for DeviceSettingsView.xaml
+    /// </summary>
+    public partial class DeviceSettingsView : UserControl
+    {
+        public DeviceSettingsView()
+        {            
+            InitializeComponent();
+        }
+
+
+    }
+}

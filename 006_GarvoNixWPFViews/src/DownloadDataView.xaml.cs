@@ -1,0 +1,22 @@
+/*
+ * Code-behind for the download data control; the constructor loads its XAML, and everything else
+ * lives in markup and bindings.
+ */
+using System.Windows.Controls;
+using GarvoNix.Core.ViewModel;
+
+namespace GarvoNix.WPF.Views
+{
+    /// <summary>
+    /// Interaction logic for DownloadDataView.xaml
+    /// </summary>
+    public partial class DownloadDataView : UserControl
+    {
+        public DownloadDataView()
+        {
+            InitializeComponent();
+        }
+
+    }
+
+}
