@@ -31,7 +31,7 @@ namespace Spruce.Mocks
             {
                 var content = System.IO.File.ReadAllText(mockFilename);
                 mockDef = JsonConvert.DeserializeObject<RS2MockDefinition>(content);
-                mockDef.DeviceInfo.Id = new DeviceId(DeviceType.BelnoDor2,"Mock_" + mockDef.DeviceInfo.Id.Serial);
+                mockDef.DeviceInfo.Id = new DeviceId(DeviceType.RS2,"Mock_" + mockDef.DeviceInfo.Id.Serial);
             }
             else
             {

@@ -45,10 +45,10 @@ namespace Spruce.Mocks
             Mocks = new string[] {};
             DeviceOutputEncoding = new Dictionary<DeviceType, System.Text.Encoding>()
             {
-                { DeviceType.BelnoDor, Encoding.UTF8},
-                { DeviceType.Inspector,Encoding.Unicode},
-                { DeviceType.PassiveBelnoDor,Encoding.UTF8},
-                { DeviceType.SnT,Encoding.UTF8}
+                { DeviceType.RS2, Encoding.UTF8},
+                { DeviceType.SN1027,Encoding.Unicode},
+                { DeviceType.RS800,Encoding.UTF8},
+                { DeviceType.RS300,Encoding.UTF8}
             };
         }
 

@@ -101,10 +101,10 @@ namespace Spruce.Mocks
             var cnt = 0;
             _devices = new Dictionary<DeviceId, IDevice>();
             MakeDevice(DeviceId.OldBelnoDorStub, ++cnt);
-            MakeDevice(new DeviceId(DeviceType.BelnoDor,"RST-51234"), ++cnt);
-            MakeDevice(new DeviceId(DeviceType.BelnoDor, "RSL-41973"), ++cnt);
-            MakeDevice(new DeviceId(DeviceType.BelnoDor, "RSE-51234"), ++cnt);
-            MakeDevice(new DeviceId(DeviceType.BelnoDor, "RSA-12345"), ++cnt);
+            MakeDevice(new DeviceId(DeviceType.RS2,"RST-51234"), ++cnt);
+            MakeDevice(new DeviceId(DeviceType.RS2, "RSL-41973"), ++cnt);
+            MakeDevice(new DeviceId(DeviceType.RS2, "RSE-51234"), ++cnt);
+            MakeDevice(new DeviceId(DeviceType.RS2, "RSA-12345"), ++cnt);
         }
 
         /// <summary>

@@ -24,11 +24,11 @@ namespace Spruce.Mocks
         {
             switch (deviceType)
             {
-                case DeviceType.PassiveBelnoDor:
+                case DeviceType.RS800:
                     _response = useRS800 ? Resource.crCapture20180515_RS800 : Resource.crCapture20180515_RS300;
                     useRS800 = !useRS800;
                     break;
-                case DeviceType.Inspector:
+                case DeviceType.SN1027:
                     _response = Resource.crCapture_SN1027;
                     break;
                 default:

@@ -46,7 +46,7 @@ namespace Spruce.Mocks
             var builder = new Spruce.BusinessLayer.DeviceReadingsBuilder();
             // Only the Rs300 type is copied to the builder; for other types, DeviceType stays at
             // the builder's own default.
-            if (id.Device.Type == DeviceType.Continuous_Rs300)
+            if (id.Device.Type == DeviceType.RS300)
                 builder.DeviceType = id.Device.Type;
             // D5 pads to at least five digits: counter 7 gives 00007, and 123456 stays 123456. A
             // negative value keeps its sign, so -3 gives -00003.
@@ -158,16 +158,16 @@ namespace Spruce.Mocks
         {
             switch (dt)
             {
-                case DeviceType.Continuous_Rs2:
-                case DeviceType.Ack:
-                case DeviceType.Deucalion:
-                case DeviceType.Continuous_Rs2_Ds:
+                case DeviceType.RS2:
+                case DeviceType.ALPHA310:
+                case DeviceType.ALPHA516:
+                case DeviceType.ALPHA830:
                     return Resources.Resource.crMockRS2;
-                case DeviceType.Continuous_Rs300:
+                case DeviceType.RS300:
                     return Resources.Resource.crCapture20180515_RS300;
-                case DeviceType.Continuous_Rs800:
+                case DeviceType.RS800:
                     return Resources.Resource.crCapture20180515_RS800;
-                case DeviceType.Continuous_Radon_Stick:
+                case DeviceType.SN1027:
                     return Resources.Resource.crCapture_SN1027;
                 // Any type not listed, including enum values added later, throws
                 // NotSupportedException.

@@ -13,7 +13,7 @@ namespace Spruce.Mocks
             {
                 DeviceInfo = MockDeviceDefinition.CreateSample(),
                 IsConnected = false,
-                ResultData = MockUtils.GetResultsMock(DeviceType.BelnoDor2),
+                ResultData = MockUtils.GetResultsMock(DeviceType.RS2),
             };
         }
         public MockDeviceDefinition DeviceInfo { get; set; }
@@ -33,7 +33,7 @@ namespace Spruce.Mocks
                 DeviceUtcDateTime = DateTimeOffset.Now,
                 DeviceTimeZone = TimeZoneInfo.Local.Id,
                 HoursRecorded = 0,
-                Id = new DeviceId(DeviceType.BelnoDor2, "Mock" + r.Next(1000, 100000)),
+                Id = new DeviceId(DeviceType.RS2, "Mock" + r.Next(1000, 100000)),
                 TestId = "000" + r.Next(1, 999),
                 TestInProgress = false,
                 Indicators = new DeviceIndicators(false, false),

@@ -40,21 +40,21 @@ namespace Spruce.Parser
             model = model.ToUpper();
 
             if (model.Contains("RS300"))
-                return DeviceType.BelnoDorRS300;
+                return DeviceType.RS300;
 
             if (model.Contains("RS800"))
-                return DeviceType.BelnoDorRS800;
+                return DeviceType.RS800;
 
             if (model.Contains("ALPHA310"))
-                return DeviceType.BelnoDorRS2A;
+                return DeviceType.ALPHA310;
 
             if (model.Contains("ALPHA516"))
-                return DeviceType.BelnoDorRS2P;
+                return DeviceType.ALPHA516;
 
             if (model.Contains("ALPHA830"))
-                return DeviceType.BelnoDorRS2S;
+                return DeviceType.ALPHA830;
 
-            return DeviceType.Unknown;
+            return DeviceType.RS2;
         }
 
         private readonly Regex modelParser = new Regex("^BelnoDor\\s(\\S+)", 

@@ -31,7 +31,7 @@ namespace Spruce.Parser
             
             var builder = new DeviceReadingsBuilder();
             
-            builder.DeviceType = DeviceType.BelnoDorRS300;
+            builder.DeviceType = DeviceType.RS300;
             
             var result = parser.monitorFile();
 
@@ -39,7 +39,7 @@ namespace Spruce.Parser
 
             builder.OriginalDeviceName = origName;
 
-            RadonUnit radonUnit = RadonUnit.pCiL;
+            RadonUnit radonUnit = RadonUnit.PicoCuriesPerLiter;
             if (origName.EndsWith("-I"))
             {
                 radonUnit = RadonUnit.BqM3;

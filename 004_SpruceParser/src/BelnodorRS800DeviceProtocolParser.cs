@@ -28,7 +28,7 @@ namespace Spruce.Parser
             var parser = new BelnoDorRS800Parser(commonTokens);
             
             var builder = new DeviceReadingsBuilder();
-            builder.DeviceType = DeviceType.BelnoDorRS800;
+            builder.DeviceType = DeviceType.RS800;
             
             var result = parser.monitorFile();
 
@@ -36,12 +36,12 @@ namespace Spruce.Parser
 
             builder.OriginalDeviceName = origName;
 
-            RadonUnit radonUnit = RadonUnit.pCiL;
+            RadonUnit radonUnit = RadonUnit.PicoCuriesPerLiter;
             TemperatureUnit temperatureUnit = TemperatureUnit.F;
             if (origName.EndsWith("-I"))
             {
                 radonUnit = RadonUnit.BqM3;
-                temperatureUnit = TemperatureUnit.C;
+                temperatureUnit = TemperatureUnit.Celsius;
             }
 
             builder.Version = result.header().version().NUMBER().GetText();
@@ -63,7 +63,7 @@ namespace Spruce.Parser
                     line.B.children[0].GetText().Equals("*"),
                     new RadonLevel(double.Parse(line.pCiL.Text, CultureInfo.InvariantCulture), radonUnit),
                     new TemperatureLevel(double.Parse(line.Temp.Text, CultureInfo.InvariantCulture), temperatureUnit), 
-                    new HumidityLevel(double.Parse(line.Hum.Text, CultureInfo.InvariantCulture), HumidityUnit.P), null,
+                    new HumidityLevel(double.Parse(line.Hum.Text, CultureInfo.InvariantCulture), HumidityUnit.RelativeHumidityPercent), null,
                     int.Parse(line.Alpha.Text)
                     );
 

@@ -19,19 +19,19 @@ namespace Spruce.Parser
         {
            switch (type)
            {
-               case DeviceType.BelnoDorRS300:
+               case DeviceType.RS300:
                    return new BelnodorRS300DeviceProtocolParser(_settings);
 
-               case DeviceType.BelnoDorRS800:
+               case DeviceType.RS800:
                    return new BelnodorRS800DeviceProtocolParser(_settings);
 
-               case DeviceType.SunNuclear1027:
+               case DeviceType.SN1027:
                    return new SunNuclear1027DeviceProtocolParser(_settings);
 
-               case DeviceType.BelnoDorRS2A:
-               case DeviceType.BelnoDorRS2P:
-               case DeviceType.BelnoDorRS2S:
-               case DeviceType.Unknown:
+               case DeviceType.ALPHA310:
+               case DeviceType.ALPHA516:
+               case DeviceType.ALPHA830:
+               case DeviceType.RS2:
                    return new BelnodorRS2ProtocolFactory();
 
                default:

@@ -33,7 +33,7 @@ namespace Spruce.Parser
             
             var builder = new DeviceReadingsBuilder();
             
-            builder.DeviceType = DeviceType.SunNuclear1027;
+            builder.DeviceType = DeviceType.SN1027;
             
             var result = parser.monitorFile();
 
@@ -50,7 +50,7 @@ namespace Spruce.Parser
 
             RadonUnit unit =
                 ("pCi/l".Equals(originalUnit) ?
-                    RadonUnit.pCiL : RadonUnit.BqM3);
+                    RadonUnit.PicoCuriesPerLiter : RadonUnit.BqM3);
                  
 
             var int_val = int.Parse(result.report().timeInterval().NUMBER().GetText());

@@ -153,7 +153,7 @@ namespace GarvoNix.Core
 					td.SiteTemperature = entity.SiteTemperature.HasValue ?
 						new TemperatureLevel(entity.SiteTemperature.Value, TemperatureUnit.Celsius) : null;
 					td.SiteRelativeHumidity = entity.SiteRelativeHumidity.HasValue ?
-						new HumidityLevel(entity.SiteRelativeHumidity.Value, HumidityUnit.RelativeHumidity) : null;
+						new HumidityLevel(entity.SiteRelativeHumidity.Value, HumidityUnit.RelativeHumidityPercent) : null;
 					td.LastCalibrationDate = entity.LastCalibrationDate;
 					return td;
 				});

@@ -9,11 +9,11 @@ namespace Spruce.BusinessLayer.Utils
 	{
 		private static readonly Dictionary<DeviceType, RadonLevel> EdgeLevelDictionary = new Dictionary<DeviceType, RadonLevel>
 		{
-			[DeviceType.Wave]  = new RadonLevel(0.5, RadonUnit.pCL),
-            [DeviceType.RS2]   = new RadonLevel(0.3, RadonUnit.pCL),
-            [DeviceType.eRad]  = new RadonLevel(0.4, RadonUnit.pCL),
-            [DeviceType.Corentium3] = new RadonLevel(0.3, RadonUnit.pCL),
-            [DeviceType.Corentium6] = new RadonLevel(0.2, RadonUnit.pCL),
+			[DeviceType.Wave]  = new RadonLevel(0.5, RadonUnit.PicoCuriesPerLiter),
+            [DeviceType.RS2]   = new RadonLevel(0.3, RadonUnit.PicoCuriesPerLiter),
+            [DeviceType.eRad]  = new RadonLevel(0.4, RadonUnit.PicoCuriesPerLiter),
+            [DeviceType.Corentium3] = new RadonLevel(0.3, RadonUnit.PicoCuriesPerLiter),
+            [DeviceType.Corentium6] = new RadonLevel(0.2, RadonUnit.PicoCuriesPerLiter),
 		};
 
 		public static string GetMinimumDetectableValue(double value, UnitsOfMeasure uom, DeviceType deviceType)
@@ -26,7 +26,7 @@ namespace Spruce.BusinessLayer.Utils
 			}
             
             var inImperialUnits = RadonUnitsOfMeasureConverters.ToImperial(radonLevel);
-			var edgeLevel = new RadonLevel(0.5, RadonUnit.pCL);
+			var edgeLevel = new RadonLevel(0.5, RadonUnit.PicoCuriesPerLiter);
 			if (EdgeLevelDictionary.ContainsKey(deviceType))
 			{
 				edgeLevel = EdgeLevelDictionary[deviceType];
@@ -59,7 +59,7 @@ namespace Spruce.BusinessLayer.Utils
 			}
 
 			var inImperialUnits = RadonUnitsOfMeasureConverters.ToImperial(avgRadonLevel);
-			var edgeLevel = new RadonLevel(0.5, RadonUnit.pCL);
+			var edgeLevel = new RadonLevel(0.5, RadonUnit.PicoCuriesPerLiter);
 			if (EdgeLevelDictionary.ContainsKey(deviceType))
 			{
 				edgeLevel = EdgeLevelDictionary[deviceType];

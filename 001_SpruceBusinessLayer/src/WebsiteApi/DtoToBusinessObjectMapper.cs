@@ -171,17 +171,17 @@ namespace Spruce.BusinessLayer.WebsiteApi
             {
                 switch (testDetails.DeviceId.Type)
                 {
-                    case Spruce.DataLayer.DeviceType.RD200:
+                    case Spruce.DataLayer.DeviceType.ALPHA310:
                         {
                             testDetailsDto.deviceType = "α310";
                             break;
                         }
-                    case Spruce.DataLayer.DeviceType.RD200m:
+                    case Spruce.DataLayer.DeviceType.ALPHA516:
                         {
                             testDetailsDto.deviceType = "α516";
                             break;
                         }
-                    case Spruce.DataLayer.DeviceType.RD200T:
+                    case Spruce.DataLayer.DeviceType.ALPHA830:
                         {
                             testDetailsDto.deviceType = "α830";
                             break;
@@ -256,7 +256,7 @@ namespace Spruce.BusinessLayer.WebsiteApi
             TestDetails testDetails = new TestDetails();
             testDetails.ExtId = testDetailsDto.id;
             testDetails.TestType = testDetailsDto.testType.Equals("QC Test", StringComparison.InvariantCulture) ?
-                TestType.QC : TestType.Normal;
+                TestType.QC : TestType.DeviceTest;
             testDetails.DeviceTestId = testDetailsDto.deviceTestId;
             testDetails.CustomerName = testDetailsDto.contactName;
             testDetails.Email = testDetailsDto.contactEmail;
@@ -287,7 +287,7 @@ namespace Spruce.BusinessLayer.WebsiteApi
             if (testDetails.TestType == TestType.QC && testDetailsDto.qc != null)
             {
                 var qcDto = testDetailsDto.qc;
-                var qcDeviceType = Spruce.DataLayer.QCDeviceType.MX;
+                var qcDeviceType = Spruce.DataLayer.QCDeviceType.AlphaTrack;
                 if (Enum.TryParse(qcDto.deviceType, out qcDeviceType))
                 {
                     testDetails.QCDeviceType = qcDeviceType;
@@ -300,7 +300,7 @@ namespace Spruce.BusinessLayer.WebsiteApi
                 testDetails.QCAverageRadon = qcDto.averageRadon == null ? null : 
                     new RadonLevel(decimal.ToDouble(qcDto.averageRadon.Value), units);
                 testDetails.QCAverageHumidity = qcDto.averageHumidity == null ? null : 
-                    new HumidityLevel(decimal.ToDouble(qcDto.averageHumidity.Value), HumidityUnit.Percents);
+                    new HumidityLevel(decimal.ToDouble(qcDto.averageHumidity.Value), HumidityUnit.RelativeHumidityPercent);
                 testDetails.QCAveragePressure = qcDto.averagePressure == null ? null : 
                     new PressureLevel(decimal.ToDouble(qcDto.averagePressure.Value), units);
                 testDetails.QCAverageTemperature = qcDto.averageTemperature == null ? null : 
@@ -334,22 +334,22 @@ namespace Spruce.BusinessLayer.WebsiteApi
                 {
                     case "α310":
                         {
-                            deviceType = Spruce.DataLayer.DeviceType.RD200;
+                            deviceType = Spruce.DataLayer.DeviceType.ALPHA310;
                             break;
                         }
                     case "α516":
                         {
-                            deviceType = Spruce.DataLayer.DeviceType.RD200m;
+                            deviceType = Spruce.DataLayer.DeviceType.ALPHA516;
                             break;
                         }
                     case "α830":
                         {
-                            deviceType = Spruce.DataLayer.DeviceType.RD200T;
+                            deviceType = Spruce.DataLayer.DeviceType.ALPHA830;
                             break;
                         }
                     default:
                         {
-                            deviceType = Spruce.DataLayer.DeviceType.Other;
+                            deviceType = Spruce.DataLayer.DeviceType.RS2;
                             break;
                         }
                 }
@@ -358,7 +358,7 @@ namespace Spruce.BusinessLayer.WebsiteApi
             testDetails.SiteTemperature = testDetailsDto.siteTemperature == null ? null :
                 new TemperatureLevel(decimal.ToDouble(testDetailsDto.siteTemperature.Value), UnitsOfMeasure.Imperial);
             testDetails.SiteRelativeHumidity = testDetailsDto.siteRelativeHumidity == null ? null :
-                new HumidityLevel(decimal.ToDouble(testDetailsDto.siteRelativeHumidity.Value), HumidityUnit.Percents);
+                new HumidityLevel(decimal.ToDouble(testDetailsDto.siteRelativeHumidity.Value), HumidityUnit.RelativeHumidityPercent);
             testDetails.MitigationSystemPresent = testDetailsDto.mitigationSystemPresent;
             testDetails.ServerPhotoCount = testDetails.PhotosBase64?.Count ?? 0;
             testDetails.TesterFirstName = testDetailsDto.tester?.firstName;

@@ -16,7 +16,7 @@ using Spruce.BusinessLayer.Model.Session;
 using Spruce.BusinessLayer.Model.Settings;
 using Spruce.BusinessLayer.Properties;
 using Spruce.Persistence.Model;
-using SpruceTimeZone = Spruce.Persistence.Model.SpruceTimeZone;
+using SpruceTimeZone = Spruce.BusinessLayer.WebsiteApi.SpruceTimeZone;
 
 namespace Spruce.BusinessLayer.WebsiteApi
 {

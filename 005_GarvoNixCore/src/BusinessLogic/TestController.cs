@@ -60,7 +60,7 @@ namespace GarvoNix.Core.BusinessLogic
                 }
                 else
                 {
-                    passiveDevice = id.Device.Type == DeviceType.Rus92 ?
+                    passiveDevice = id.Device.Type == DeviceType.SN1027 ?
                         _devicesControler.OpenPassiveDevice(port, new SerialPortParameters
                         {
                             BaudRate = 1200,
@@ -108,8 +108,8 @@ namespace GarvoNix.Core.BusinessLogic
 
             progressCallback(new DownloadDataProgress(ParsingStage, "Parsing received data..."));
 
-            var deviceType = id.Device.Type == DeviceType.Rus92
-                ? DeviceType.Rus92
+            var deviceType = id.Device.Type == DeviceType.SN1027
+                ? DeviceType.SN1027
                 : new BelnoDorDeviceTypeResolver().Resolve(bytes);
 
             var parser = _parserFactory.CreateParser(deviceType);
@@ -130,7 +130,7 @@ namespace GarvoNix.Core.BusinessLogic
                 throw new WrongDeviceTypeException(testDetails.Id.Device.Type, deviceType);
             }
 
-            if (deviceType == DeviceType.Rus17 || deviceType == DeviceType.Rus21)
+            if (deviceType == DeviceType.RS300 || deviceType == DeviceType.RS800)
             {
                 testDetails.DeviceId = new DeviceId(deviceType, readings.Serial);
 
@@ -138,13 +138,13 @@ namespace GarvoNix.Core.BusinessLogic
 
                 testDetails.DeviceTestId = readings.TestId;
             }
-            else if (deviceType == DeviceType.Rus92)
+            else if (deviceType == DeviceType.SN1027)
             {
                 testDetails.Results.TestId = testDetails.DeviceTestId;
             }
             testDetails.Delay = readings.Delay ?? testDetails.Delay;
 
-            testDetails.TestDuration = deviceType == DeviceType.Rus21
+            testDetails.TestDuration = deviceType == DeviceType.RS800
                 ? readings.HoursRecorded + testDetails.Delay
                 : readings.HoursRecorded;
 
@@ -219,7 +219,7 @@ namespace GarvoNix.Core.BusinessLogic
                 test.DeviceTestId = device.TestId;
             }
 
-            if (test.DeviceId.Type == DeviceType.Rus92)
+            if (test.DeviceId.Type == DeviceType.SN1027)
             {
                 test.DeviceTestId = "SN-" + test.DeviceId.Serial + "-" + (test.Start?.ToString("yyyy_MM_dd_hh_mm") ?? testId.Uid);
             }
@@ -348,7 +348,7 @@ namespace GarvoNix.Core.BusinessLogic
             if (mockModeString.Contains(id.Device.Type.ToString()))
             {
                 // Autotests mode, Manual testers uses mocks from the Tester menu
-                activeDevice = new MockActiveDevice(device, true, MockUtils.GetResultsMock(DeviceType.Other));
+                activeDevice = new MockActiveDevice(device, true, MockUtils.GetResultsMock(DeviceType.RS2));
             }
             else
             {

@@ -96,7 +96,7 @@ namespace GarvoNix.Core.Device
 
         private IDevice GetUnknownRsDevice(string port)
         {
-            var id = new DeviceId(DeviceType.UnknownRS, port);
+            var id = new DeviceId(DeviceType.UnknownCom, port);
             var device = new PseudoDeviceInfo(id);
             device.Handshaked = true;
             return device;

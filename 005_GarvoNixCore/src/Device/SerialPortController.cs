@@ -122,7 +122,7 @@ namespace GarvoNix.Core.Device
                 }
                 try
                 {
-                    OnPortConnected?.Invoke(this, new SerialPortControllerEventArgs(o, isARUSBDevice ? SerialPortType.Belnodor : SerialPortType.Other));
+                    OnPortConnected?.Invoke(this, new SerialPortControllerEventArgs(o, isARUSBDevice ? SerialPortType.BelnoDor : SerialPortType.COM));
                     _logger.Log(LogLevel.Important, Subsystem.PeripheralDevice, $"The device has been added. Port: {o}. Belnodor Alpha device: {isARUSBDevice}");
                 }
                 catch (Exception exc) { _logger.LogException(Subsystem.Logger, exc); }

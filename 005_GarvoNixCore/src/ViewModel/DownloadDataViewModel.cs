@@ -234,8 +234,8 @@ namespace GarvoNix.Core.ViewModel
             TestId = param as TestId;
 
             IsSN1027 = _testId.Device.Type == DeviceType.SN1027;
-            IsRS300 = _testId.Device.Type == DeviceType.GF300;
-            IsRS800 = _testId.Device.Type == DeviceType.GF800;
+            IsRS300 = _testId.Device.Type == DeviceType.RS300;
+            IsRS800 = _testId.Device.Type == DeviceType.RS800;
             IsRS2 = _testId.Device.Type.IsRS2();
 
             if (ComPort != null)

@@ -1,5 +1,6 @@
 /*
- * Maps a numeric device model to a DeviceType for AutoMapper, and both 825 and 830 give RS800.
+ * Maps a numeric device model to a DeviceType for AutoMapper: 310 gives ALPHA310, 516 gives ALPHA516,
+ * and both 825 and 830 give ALPHA830.
  */
 using Spruce.DataLayer;
 using AutoMapper;
@@ -13,16 +14,16 @@ namespace Spruce.Parser.BelnodorRS2.Mapping
             switch (source)
             {
                 case 310:
-                    return DeviceType.RS300;
+                    return DeviceType.ALPHA310;
                 case 516:
-                    return DeviceType.RS500;
+                    return DeviceType.ALPHA516;
                 case 825:
                 case 830:
-                    return DeviceType.RS800;
-                // Any unlisted model, including 0 or a negative value, falls back to RS300 instead
+                    return DeviceType.ALPHA830;
+                // Any unlisted model, including 0 or a negative value, falls back to ALPHA310 instead
                 // of failing.
                 default:
-                    return DeviceType.RS300;
+                    return DeviceType.ALPHA310;
             }
         }
     }

@@ -48,10 +48,10 @@ namespace GarvoNix.WPF
             // below overwrite entries, and a type not mentioned there keeps its default.
             var workingDict = new Dictionary<DeviceType, Encoding>
                                   {
-                                      { DeviceType.AST16_32, Encoding.UTF8 },
-                                      { DeviceType.Mock, Encoding.UTF8 },
-                                      { DeviceType.RS2P, Encoding.UTF8 },
-                                      { DeviceType.RS2S, Encoding.UTF8 },
+                                      { DeviceType.ALPHA310, Encoding.UTF8 },
+                                      { DeviceType.RS2, Encoding.UTF8 },
+                                      { DeviceType.ALPHA516, Encoding.UTF8 },
+                                      { DeviceType.ALPHA830, Encoding.UTF8 },
                                       { DeviceType.RS300, Encoding.Unicode },
                                       { DeviceType.RS800, Encoding.UTF8 },
                                       { DeviceType.SN1027, Encoding.UTF8 }
