@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Text;
+using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Interfaces;
 
 namespace Spruce.Mocks

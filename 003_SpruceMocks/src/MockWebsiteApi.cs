@@ -4,7 +4,6 @@ using Spruce.BusinessLayer.Interfaces;
 using Spruce.BusinessLayer.Model.Profile;
 using Spruce.BusinessLayer.Model.Reports;
 using Spruce.BusinessLayer.Model.Session;
-using Spruce.BusinessLayer.Modules.Setting;
 using Spruce.BusinessLayer.WebsiteApi;
 using System;
 using System.Collections.Generic;

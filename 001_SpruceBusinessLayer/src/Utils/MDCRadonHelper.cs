@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Spruce.Persistence.Model;
 using Spruce.DataLayer;
-using EnumTypesCommon;
 
 namespace Spruce.BusinessLayer.Utils
 {

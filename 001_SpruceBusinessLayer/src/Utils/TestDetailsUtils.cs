@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Spruce.DataLayer;
-using Spruce.Persistence.Model;
 
 namespace Spruce.BusinessLayer.Utils
 {

@@ -1,6 +1,5 @@
 using System;
 using Spruce.BusinessLayer.Model.Profile;
-using Spruce.BusinessLayer.Model.TestDetails;
 using System.ComponentModel;
 using System.Linq;
 using System.Collections.Generic;

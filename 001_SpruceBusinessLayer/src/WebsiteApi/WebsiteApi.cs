@@ -15,7 +15,6 @@ using Spruce.BusinessLayer.Model.Reports;
 using Spruce.BusinessLayer.Model.Session;
 using Spruce.BusinessLayer.Model.Settings;
 using Spruce.BusinessLayer.Properties;
-using Spruce.Persistence.Model;
 using SpruceTimeZone = Spruce.BusinessLayer.WebsiteApi.SpruceTimeZone;
 
 namespace Spruce.BusinessLayer.WebsiteApi

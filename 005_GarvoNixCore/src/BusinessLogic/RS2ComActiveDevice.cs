@@ -19,6 +19,7 @@ using GarvoNix.Core.Device;
 using GarvoNix.Core.Interfaces;
 using GarvoNix.Core.Properties;
 using DeviceType = Spruce.DataLayer.DeviceType;
+using TestId = Spruce.Parser.BelnodorRS2.TestId;
 
 namespace GarvoNix.Core.BusinessLogic
 {

@@ -19,6 +19,7 @@ using Spruce.DataLayer;
 using GarvoNix.Core.Properties;
 using GarvoNix.Core.ViewModel.Messages;
 using GarvoNix.Core.ViewModel.Utils;
+using INavigationService = Spruce.BusinessLayer.Interfaces.INavigationService;
 
 namespace GarvoNix.Core.ViewModel
 {

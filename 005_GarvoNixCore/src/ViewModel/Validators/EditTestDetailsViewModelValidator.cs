@@ -1,7 +1,6 @@
 using MvvmValidation;
 using NodaTime;
 using Spruce.BusinessLayer.Interfaces;
-using GarvoNix.Core.ViewModel.ViewModelBase;
 using GarvoNix.Core.Validation;
 
 namespace GarvoNix.Core.ViewModel.Validators

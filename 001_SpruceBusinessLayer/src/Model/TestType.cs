@@ -1,0 +1,8 @@
+namespace Spruce.BusinessLayer
+{
+    public enum TestType
+    {
+        DeviceTest,
+        QC
+    }
+}
