@@ -52,5 +52,17 @@ namespace Spruce.Parser.BelnodorRS2
         S30 = 0b100000000000000000000000000000,
         S31 = 0b1000000000000000000000000000000,
         S32 = 0b10000000000000000000000000000000,
+
+        /// <summary>
+        /// The states the program reads from the status word, carried on the positional bits
+        /// S23 to S29.
+        /// </summary>
+        SdCardNotFormated = S23,
+        SdCardSaveError = S24,
+        QcPassed = S25,
+        EEPROMCheckFailed = S26,
+        BatteryRestart = S27,
+        ExternalPowerRemoveduring = S28,
+        PowerOffByuser = S29,
     }
 }
