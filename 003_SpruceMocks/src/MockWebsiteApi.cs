@@ -16,6 +16,8 @@ namespace Spruce.Mocks
     public class MockWebsiteApi : IWebsiteApi
     {
         Boolean isLogedIdn = false;
+        // Tests sent to the mock, by the id it gave them.
+        readonly Dictionary<string, TestDetails> _tests = new Dictionary<string, TestDetails>();
         public SessionToken LogIn(string username, string password)
         {
             Debug.WriteLine("LogIn: username: " + username);
@@ -99,29 +101,39 @@ namespace Spruce.Mocks
             return isLogedIdn;
         }
 
-        public Task<bool> UploadTestDetails(TestDetails testDetails)
+        public Task<string> UploadTestDetails(TestDetails testDetails)
         {
-            throw new NotImplementedException();
-        }
-
-        Task<string> IWebsiteApi.UploadTestDetails(TestDetails testDetails)
-        {
-            throw new NotImplementedException();
+            var extId = Guid.NewGuid().ToString("N");
+            lock (_tests)
+            {
+                _tests[extId] = testDetails;
+            }
+            return Task.FromResult(extId);
         }
 
         public Task UpdateTestDetails(TestDetails testDetails)
         {
-            throw new NotImplementedException();
+            lock (_tests)
+            {
+                _tests[testDetails.ExtId] = testDetails;
+            }
+            return Task.CompletedTask;
         }
 
         public Task<TestDetails> DownloadTestDetails(string extTestId)
         {
-            throw new NotImplementedException();
+            TestDetails details;
+            lock (_tests)
+            {
+                _tests.TryGetValue(extTestId, out details);
+            }
+            return Task.FromResult(details);
         }
 
         public Task<UploadResultsResponse> UploadTestResults(string TestDetailId, byte[] results, bool isCompleted, DateTime? end)
         {
-            throw new NotImplementedException();
+            Debug.WriteLine($"{nameof(UploadTestResults)}: {TestDetailId}, {results?.Length} bytes, completed: {isCompleted}, end: {end}");
+            return Task.FromResult(new UploadResultsResponse { IsCompleted = isCompleted });
         }
 
         public async Task<bool> IsHealthy()
@@ -131,22 +143,43 @@ namespace Spruce.Mocks
 
         public Task<TestDetails> SearchByDeviceAndTestId(DeviceId deviceId, string deviceTestId)
         {
-            throw new NotImplementedException();
+            return Task.FromResult(FindTest(deviceId.Serial, deviceTestId));
         }
 
-        public Task<IEnumerable<SpruceTimeZone>> SearchTimeZones()
+        public async Task<IEnumerable<SpruceTimeZone>> SearchTimeZones()
         {
-            throw new NotImplementedException();
+            return new List<SpruceTimeZone>
+            {
+                new SpruceTimeZone { Id = "America/New_York", DisplayName = "Eastern Time (US & Canada)", BaseUtcOffset = "-05:00:00", Abbr = "EST" },
+                new SpruceTimeZone { Id = "America/Chicago", DisplayName = "Central Time (US & Canada)", BaseUtcOffset = "-06:00:00", Abbr = "CST" },
+            };
         }
 
         public Task<IDictionary<string, TestDetails>> DownloadBundleTestDetails(string deviceSerial, List<string> deviceTestIds)
         {
-            throw new NotImplementedException();
+            IDictionary<string, TestDetails> results = new Dictionary<string, TestDetails>();
+            foreach (var deviceTestId in deviceTestIds)
+            {
+                var details = FindTest(deviceSerial, deviceTestId);
+                if (details != null)
+                {
+                    results[deviceTestId] = details;
+                }
+            }
+            return Task.FromResult(results);
         }
 
-        public Task SendAgreementConfirmationNotfication()
+        private TestDetails FindTest(string deviceSerial, string deviceTestId)
         {
-            throw new NotImplementedException();
+            lock (_tests)
+            {
+                return _tests.Values.FirstOrDefault(t => t.DeviceId?.Serial == deviceSerial && t.DeviceTestId == deviceTestId);
+            }
+        }
+
+        public async Task SendAgreementConfirmationNotfication()
+        {
+            Debug.WriteLine(nameof(SendAgreementConfirmationNotfication));
         }
 
         public Task<byte[]> DownloadChart(string extId)

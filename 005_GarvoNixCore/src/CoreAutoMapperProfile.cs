@@ -78,17 +78,6 @@ namespace GarvoNix.Core
 
 			CreateMap<QCViewModel, TestDetails>();
 
-			CreateMap<OperatorProfile, MyProfileViewModel>()
-				.ForMember(vm => vm.Country, opt => opt.MapFrom(x => ConvertCountryToVM(x.Country)))
-				.ForMember(vm => vm.SelectedUnitOfMeasureIndex, opt => opt.MapFrom(profile => (int)profile.UnitOfMeasure))
-				.ForMember(vm => vm.SignaturePhotoBitmap, opt => opt.MapFrom(profile => BitmapConvertUtils.Base64StringToBitmapSource(profile.SignatureBase64)));
-
-			CreateMap<MyProfileViewModel, OperatorProfile>()
-				.ForMember(x => x.Country, opt => opt.MapFrom(vm => ConvertCountry(vm.Country)))
-				.ForMember(profile => profile.UnitOfMeasure, opt => opt.MapFrom(vm => vm.SelectedUnitOfMeasureIndex))
-				.ForMember(profile => profile.SignatureBase64, opt => 
-					opt.MapFrom(vm => BitmapConvertUtils.BitampSourceImageToBase64String(vm.SignaturePhotoBitmap)));
-
 			CreateMap<BelnoDorCustomerInfo, TestDetails>().ReverseMap();
 			CreateMap<BelnoDorTestDetails, TestDetails>();
 			CreateMap<TestDetails, BelnoDorTestDetails>()
@@ -100,7 +89,7 @@ namespace GarvoNix.Core
 			CreateMap<BelnoDorTestResults, DeviceReadingsBuilder>().ValidateMemberList(MemberList.Destination);
 			CreateMap<TestResultEntity, TestDetails>()
 				.ForMember(x => x.DeviceId, opt => opt.Ignore())
-				.ConvertUsing(entity =>
+				.ConvertUsing((entity, destination) =>
 				{
 					var td = new TestDetails();
 
@@ -151,7 +140,7 @@ namespace GarvoNix.Core
 					td.MitigationSystemPresent = entity.MitigationSystemPresent;
 					td.ClosedHouseCondition = entity.ClosedHouseCondition;
 					td.SiteTemperature = entity.SiteTemperature.HasValue ?
-						new TemperatureLevel(entity.SiteTemperature.Value, TemperatureUnit.Celsius) : null;
+						new TemperatureLevel(entity.SiteTemperature.Value, TemperatureUnit.F) : null;
 					td.SiteRelativeHumidity = entity.SiteRelativeHumidity.HasValue ?
 						new HumidityLevel(entity.SiteRelativeHumidity.Value, HumidityUnit.RelativeHumidityPercent) : null;
 					td.LastCalibrationDate = entity.LastCalibrationDate;
@@ -160,9 +149,9 @@ namespace GarvoNix.Core
 
 			CreateMap<TestDetails, TestResultEntity>()
 				.ForMember(x => x.DeviceId, opt => opt.Ignore())
-				.ConvertUsing(test =>
+				.ConvertUsing((test, destination) =>
 				{
-					var entity = new TestResultEntity();
+					var entity = destination ?? new TestResultEntity();
 
 					var testDetails = Mapper.Map<BelnoDorTestDetails>(test);
 					var customer = Mapper.Map<BelnoDorCustomerInfo>(test);
@@ -206,18 +195,40 @@ namespace GarvoNix.Core
 				});
 		}
 
-		private string ConvertCountry(string vmCountry)
+		internal static string ConvertCountry(string vmCountry)
 		{
 			return vmCountry != null && vmCountry.Equals("United States") ? "USA" : vmCountry;
 		}
 
-		private string ConvertCountryToVM(string tdCountry)
+		internal static string ConvertCountryToVM(string tdCountry)
 		{
 			return tdCountry != null && tdCountry.Equals("USA") ? "United States" : tdCountry;
 		}
 
 		private static void SerializatorErrorHandler(object sender, Newtonsoft.Json.Serialization.ErrorEventArgs args)
 		{
+		}
+	}
+
+	/// <summary>
+	/// The maps of MyProfileViewModel, whose signature is a WPF image. A profile that names it can be
+	/// loaded only where PresentationCore is, so these maps are kept apart from CoreAutoMapperProfile,
+	/// which the tests load under Mono; the program adds both profiles.
+	/// </summary>
+	public class MyProfileAutoMapperProfile : Profile
+	{
+		public MyProfileAutoMapperProfile()
+		{
+			CreateMap<OperatorProfile, MyProfileViewModel>()
+				.ForMember(vm => vm.Country, opt => opt.MapFrom(x => CoreAutoMapperProfile.ConvertCountryToVM(x.Country)))
+				.ForMember(vm => vm.SelectedUnitOfMeasureIndex, opt => opt.MapFrom(profile => (int)profile.UnitOfMeasure))
+				.ForMember(vm => vm.SignaturePhotoBitmap, opt => opt.MapFrom(profile => BitmapConvertUtils.Base64StringToBitmapSource(profile.SignatureBase64)));
+
+			CreateMap<MyProfileViewModel, OperatorProfile>()
+				.ForMember(x => x.Country, opt => opt.MapFrom(vm => CoreAutoMapperProfile.ConvertCountry(vm.Country)))
+				.ForMember(profile => profile.UnitOfMeasure, opt => opt.MapFrom(vm => vm.SelectedUnitOfMeasureIndex))
+				.ForMember(profile => profile.SignatureBase64, opt => 
+					opt.MapFrom(vm => BitmapConvertUtils.BitampSourceImageToBase64String(vm.SignaturePhotoBitmap)));
 		}
 	}
 }

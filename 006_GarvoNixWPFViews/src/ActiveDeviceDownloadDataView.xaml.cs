@@ -4,7 +4,6 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using Xceed.Wpf.Toolkit;
 using GarvoNix.WPF.Views;
 
 namespace GarvoNix.WPF.Views

@@ -4,9 +4,7 @@
  */
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using GarvoNix.WPF.Helpers;
 using GarvoNix.Core.ViewModel;
-using GarvoNix.WPF.Views.ResultsViews;
 using Spruce.DataLayer;
 
 namespace GarvoNix.WPF.Views

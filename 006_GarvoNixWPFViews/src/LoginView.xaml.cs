@@ -4,7 +4,6 @@
  */
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Messaging;
-using GarvoNix.WPF.TabControl;
 using GarvoNix.Core.Messages;
 
 namespace GarvoNix.WPF.Views

@@ -3,7 +3,6 @@
  * the class adds no logic of its own.
  */
 using Spruce.DataLayer;
-using GarvoNix.WPF.Views.RS800;
 using System.Windows.Controls;
 
 namespace GarvoNix.WPF.Views

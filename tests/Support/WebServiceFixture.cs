@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -19,6 +21,7 @@ namespace GarvoNix.Tests.Support
         public const string Password = "radon123";
 
         private readonly Process _process;
+        private readonly List<string> _output = new List<string>();
 
         public WebServiceFixture()
         {
@@ -36,7 +39,10 @@ namespace GarvoNix.Tests.Support
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             });
-            _process.OutputDataReceived += (s, e) => { };
+            _process.OutputDataReceived += (s, e) =>
+            {
+                lock (_output) _output.Add(e.Data);
+            };
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
 
@@ -60,6 +66,25 @@ namespace GarvoNix.Tests.Support
         }
 
         public string BaseUrl { get; }
+
+        /// <summary>
+        /// Waits up to ten seconds for the stand-in to log a line that matches (for example a
+        /// report it was asked to e-mail); its output arrives asynchronously.
+        /// </summary>
+        public bool Logged(Func<string, bool> match)
+        {
+            for (var i = 0; i < 100; i++)
+            {
+                lock (_output)
+                {
+                    if (_output.Any(line => line != null && match(line))) return true;
+                }
+
+                Thread.Sleep(100);
+            }
+
+            return false;
+        }
 
         public WebApiConfiguration Configuration => new WebApiConfiguration
         {

@@ -39,30 +39,20 @@ namespace Spruce.Parser.BelnodorRS2
         BatteryMedHigh = 0b100000000000000000000,
         BatteryMed = 0b1000000000000000000000,
         /// <summary>
-        /// S23 through S32 name bits 22 through 31 by position, so SN is bit N−1. S32 is the top
-        /// bit, which fits only because the enum's underlying type is uint.
+        /// Bits 22 through 28 carry the states the program reads, one name each: the serializer of
+        /// the status answer needs one name for each value. S30 through S32 name bits 29 through 31
+        /// by position, so SN is bit N−1. S32 is the top bit, which fits only because the enum's
+        /// underlying type is uint.
         /// </summary>
-        S23 = 0b10000000000000000000000,
-        S24 = 0b100000000000000000000000,
-        S25 = 0b1000000000000000000000000,
-        S26 = 0b10000000000000000000000000,
-        S27 = 0b100000000000000000000000000,
-        S28 = 0b1000000000000000000000000000,
-        S29 = 0b10000000000000000000000000000,
+        SdCardNotFormated = 0b10000000000000000000000,
+        SdCardSaveError = 0b100000000000000000000000,
+        QcPassed = 0b1000000000000000000000000,
+        EEPROMCheckFailed = 0b10000000000000000000000000,
+        BatteryRestart = 0b100000000000000000000000000,
+        ExternalPowerRemoveduring = 0b1000000000000000000000000000,
+        PowerOffByuser = 0b10000000000000000000000000000,
         S30 = 0b100000000000000000000000000000,
         S31 = 0b1000000000000000000000000000000,
         S32 = 0b10000000000000000000000000000000,
-
-        /// <summary>
-        /// The states the program reads from the status word, carried on the positional bits
-        /// S23 to S29.
-        /// </summary>
-        SdCardNotFormated = S23,
-        SdCardSaveError = S24,
-        QcPassed = S25,
-        EEPROMCheckFailed = S26,
-        BatteryRestart = S27,
-        ExternalPowerRemoveduring = S28,
-        PowerOffByuser = S29,
     }
 }

@@ -13,13 +13,13 @@ using Spruce.BusinessLayer.Exceptions;
 using Spruce.BusinessLayer.Interfaces;
 using Spruce.BusinessLayer.Model.Exceptions;
 using Spruce.DataLayer;
-using Spruce.DataLayer.Exceptions;
 using Spruce.Parser.BelnodorRS2;
 using GarvoNix.Core.Device;
 using GarvoNix.Core.Interfaces;
 using GarvoNix.Core.Properties;
 using DeviceType = Spruce.DataLayer.DeviceType;
 using TestId = Spruce.Parser.BelnodorRS2.TestId;
+using Mapping = Spruce.Parser.BelnodorRS2.Mapping;
 
 namespace GarvoNix.Core.BusinessLogic
 {
@@ -269,7 +269,7 @@ namespace GarvoNix.Core.BusinessLogic
 
             await Task.Delay(TimeSpan.FromMilliseconds(PAUSE_BETWEEN_REQUEST), cts);
 
-            var testResultRequest = _protocolFactory.GetTestResultRequest(GetSerialFromTestId(_deviceInfo.TestId), _deviceInfo.TestTimestamp);
+            var testResultRequest = _protocolFactory.GetTestResultRequest(GetSerialFromTestId(_deviceInfo.TestId), GetTimestampFromTestId(_deviceInfo.TestId));
             MemoryStream responseResult = await _commandSender.SendRequest(testResultRequest, cts);
             CheckCancellationAndThrowIfNeed(cts);
 
@@ -335,7 +335,7 @@ namespace GarvoNix.Core.BusinessLogic
             if (!(IsConnected && TestInProgress))
                 return;
 
-            var testResultRequest = _protocolFactory.GetTestResultRequest(GetSerialFromTestId(_deviceInfo.TestId), _deviceInfo.TestTimestamp);
+            var testResultRequest = _protocolFactory.GetTestResultRequest(GetSerialFromTestId(_deviceInfo.TestId), GetTimestampFromTestId(_deviceInfo.TestId));
             
             await _commandSender.SendRequest(testResultRequest, outStream, cts , progressAction, readTimeout);
         }

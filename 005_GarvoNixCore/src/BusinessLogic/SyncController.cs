@@ -9,7 +9,6 @@ using GarvoNix.BusinessLayer;
 using GarvoNix.BusinessLayer.Interfaces;
 using GarvoNix.Core.Interfaces;
 using GarvoNix.Core.Properties;
-using GarvoNix.Core.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

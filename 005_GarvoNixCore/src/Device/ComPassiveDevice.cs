@@ -55,7 +55,10 @@ namespace GarvoNix.Core.Device
 
                     while (readBytes >= 0)
                     {
-                        var readComTask = this._port.BaseStream.ReadAsync(buffer, 0, bufSize, ct);
+                        // Under Mono a read that gets nothing for ReadTimeout throws TimeoutException, where .NET's
+                        // serial stream completes it with 0 bytes: take it as the empty read the loop expects.
+                        var readComTask = this._port.BaseStream.ReadAsync(buffer, 0, bufSize, ct)
+                            .ContinueWith(t => t.Exception?.InnerException is TimeoutException ? 0 : t.GetAwaiter().GetResult(), TaskScheduler.Default);
                         var timeoutTask = Task
                             .Delay(totalReadBytes > 0 ? readTimeout : initTimeout, ct)
                             .ContinueWith((task1, o) => -1, null, ct);

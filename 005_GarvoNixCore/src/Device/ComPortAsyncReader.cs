@@ -101,7 +101,7 @@ namespace GarvoNix.Core.Device
             progressAction?.Invoke(totalReadBytes);
 
             //if we know how many bytes we need to get for this packet and we got this number - exit while loop
-            if (totalExpectedBytes != 0 && readBytes >= totalExpectedBytes)
+            if (totalExpectedBytes != 0 && totalReadBytes >= totalExpectedBytes)
             {
               await outStream.WriteAsync(buffer, 0, readBytes, ct);
               allDataRead = true;

@@ -19,6 +19,13 @@ namespace Spruce.BusinessLayer.Interfaces
         /// The path of the image the tester picked, or null.
         /// </summary>
         string SelectImage();
+
+        /// <summary>
+        /// The path the tester chose to save a file to, or null.
+        /// </summary>
+        /// <param name="fileName">The name offered.</param>
+        /// <param name="filter">The file types offered, as "Description|*.ext|...".</param>
+        string SelectFileToSave(string fileName, string filter);
     }
 
     public interface IRuntimeInfo

@@ -11,7 +11,7 @@ namespace GarvoNix.Core.Storage
 
 		public PhotoFilesStorage()
 		{
-			PhotoFilePath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\Photos";
+			PhotoFilePath = Path.GetDirectoryName((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location) + "\\Photos";
 			if (!Directory.Exists(PhotoFilePath))
 			{
 				Directory.CreateDirectory(PhotoFilePath);

@@ -10,7 +10,6 @@ using Spruce.BusinessLayer.Model.Profile;
 using Spruce.BusinessLayer.Model.Session;
 using Spruce.BusinessLayer.WebsiteApi;
 using GarvoNix.Core.Properties;
-using GarvoNix.Core.Service;
 using GarvoNix.Core.ViewModel.Utils;
 using IDialogService = GalaSoft.MvvmLight.Views.IDialogService;
 

@@ -4,7 +4,6 @@ using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Views;
 using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Extensions;
-using Spruce.BusinessLayer.Xml;
 using GarvoNix.Core.Properties;
 using GarvoNix.Core.ViewModel.Messages;
 

@@ -20,7 +20,6 @@ namespace GarvoNix.Core.ViewModel.Utils
 		{
 			var settings = ServiceLocator.Current.GetInstance<IUserSettings>();
 			var res = TimeZoneInfo.Local;
-			var zone = DateTimeZoneProviders.Tzdb.GetZoneOrNull(settings.TimeZoneId);
 			if (!string.IsNullOrEmpty(settings.TimeZoneId))
 			{
 				res = GetTimeZoneInfoForTzdbId(settings.TimeZoneId) ?? res;

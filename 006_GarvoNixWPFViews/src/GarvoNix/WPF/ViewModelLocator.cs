@@ -32,6 +32,7 @@ namespace GarvoNix.WPF
     using Spruce.DataLayer;
     using Spruce.Mocks;
     using Spruce.Parser;
+    using Spruce.Parser.BelnodorRS2.Mapping;
 
     using GarvoNix.BusinessLayer;
     using GarvoNix.BusinessLayer.Interfaces;
@@ -57,12 +58,12 @@ namespace GarvoNix.WPF
         static ViewModelLocator()
         {
             // Only in the designer: Reset clears any earlier static AutoMapper configuration
-            // before Initialize, so each designer load starts from CoreAutoMapperProfile alone. At
-            // run time nothing here configures the mapper.
+            // before Initialize, so each designer load starts from the program's own profiles
+            // alone. At run time App configures the mapper before this runs.
             if (GalaSoft.MvvmLight.ViewModelBase.IsInDesignModeStatic)
             {
                 Mapper.Reset();
-                Mapper.Initialize(cfg => cfg.AddProfile<CoreAutoMapperProfile>());
+                Mapper.Initialize(cfg => { cfg.AddProfile<CoreAutoMapperProfile>(); cfg.AddProfile<MyProfileAutoMapperProfile>(); cfg.AddProfile<ParserProfile>(); });
             }
 
             // From here on, ServiceLocator.Current resolves through SimpleIoc.Default. Every
