@@ -18,14 +18,7 @@ namespace GarvoNix.Core.ViewModel.Utils
             {
                 bitmap.Save(stream, ImageFormat.Png);
                 stream.Position = 0;
-
-                var image = new BitmapImage();
-                image.BeginInit();
-                image.CacheOption = BitmapCacheOption.OnLoad;
-                image.StreamSource = stream;
-                image.EndInit();
-                image.Freeze();
-                return image;
+                return BitmapConvertUtils.ImageFromStream(stream);
             }
         }
     }
