@@ -15,8 +15,18 @@ namespace Spruce.BusinessLayer
         public static string LogFolder { get; set; } = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GarvoNix", "Logs");
 
+        /// <summary>
+        /// Whether Trace and Verbose lines are written: the tester's "Detailed log" (IUserSettings.LogLevelDebug).
+        /// </summary>
+        public static bool Detailed { get; set; }
+
         public void Log(LogLevel level, Subsystem subsystem, string message)
         {
+            if ((level == LogLevel.Trace || level == LogLevel.Verbose) && !Detailed)
+            {
+                return;
+            }
+
             Write($"{DateTimeOffset.Now:yyyy-MM-dd HH:mm:ss.fff zzz} {level} {subsystem} {message}");
         }
 

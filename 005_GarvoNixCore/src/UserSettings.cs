@@ -36,7 +36,7 @@ namespace GarvoNix.Core
 
         public UnitsOfMeasure UnitOfMeasarue { get; set; }
 
-        public bool LogLevelDebug { get; set; }
+        public bool LogLevelDebug { get => Logger.Detailed; set => Logger.Detailed = value; }
 
         public OperatorProfile OperatorProfile { get; set; }
     }

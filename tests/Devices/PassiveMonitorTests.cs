@@ -38,13 +38,14 @@ namespace GarvoNix.Tests.Devices
         }
 
         [Theory]
-        [InlineData(DeviceType.RS300, "", "300417", "0057", 16, 118)]
-        [InlineData(DeviceType.RS800, "", "800233", "0112", 30, 1.7)]
-        [InlineData(DeviceType.SN1027, "104417", "104417", "SN-104417-2018_05_14_08_00", 20, 1.2)]
-        public async Task PrintoutIsDownloadedIntoItsTest(DeviceType type, string serial, string deviceSerial,
+        [InlineData(DeviceType.RS300, "", 8, "300417", "0057", 16, 118)]
+        [InlineData(DeviceType.RS800, "", 8, "800233", "0112", 30, 1.7)]
+        [InlineData(DeviceType.SN1027, "104417", 8, "104417", "SN-104417-2018_05_14_08_00", 20, 1.2)]
+        [InlineData(DeviceType.SN1027, "104417", 20, "104417", "SN-104417-2018_05_14_20_00", 20, 1.2)]
+        public async Task PrintoutIsDownloadedIntoItsTest(DeviceType type, string serial, int startHour, string deviceSerial,
             string deviceTestId, int duration, double firstHourRadon)
         {
-            var id = NewTest(type, serial);
+            var id = NewTest(type, serial, startHour);
 
             var test = await Download(id, MockUtils.GetResultsMock(type));
 
@@ -96,12 +97,12 @@ namespace GarvoNix.Tests.Devices
             return new TestController(_devices, _local.Storage, new ParserFactory(settings), new MockLogger(), settings, new MockUserSettings());
         }
 
-        private TestId NewTest(DeviceType type, string serial)
+        private TestId NewTest(DeviceType type, string serial, int startHour = 8)
         {
             return _local.Tests.SaveTestToLocalStorage(new TestDetails
             {
                 DeviceId = new DeviceId(type, serial),
-                Start = new DateTimeOffset(2018, 5, 14, 8, 0, 0, TimeSpan.Zero),
+                Start = new DateTimeOffset(2018, 5, 14, startHour, 0, 0, TimeSpan.Zero),
                 CustomerName = "Jo Smith"
             });
         }

@@ -83,6 +83,14 @@ namespace GarvoNix.Tests.Devices
             Assert.Equal(12, downloaded.Results.HoursRecorded);
             Assert.Equal(2.2, downloaded.Results.HourReadings[0].RadonLevel.Measure, 1);
 
+            // in mock mode the recorded capture is parsed into the monitor's running test
+            var mocks = new MockCommonAppSettings(_device.Id.Type.ToString());
+            var mocked = await new TestController(_devices, _local.Storage, new ParserFactory(mocks), new MockLogger(), mocks, new MockUserSettings())
+                .DownloadDataFromActiveDeviceAsync(CancellationToken.None, new TestId { Device = _device.Id, Uid = deviceTestId }, p => { });
+            Assert.Same(_device.ActiveTest, mocked);
+            Assert.Equal(MockUtils.GetResultsMock(DeviceType.RS2), mocked.RawResults);
+            Assert.Equal(4, mocked.Results.HoursRecorded);
+
             // connecting again loads the running test, through the sync controller
             Assert.True(await _device.Connect());
             Assert.Equal(deviceTestId, _device.ActiveTest.DeviceTestId);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Spruce.DataLayer;
@@ -6,7 +7,8 @@ namespace Spruce.BusinessLayer
 {
     /// <summary>
     /// Collects the readings of a printout or a stored test, then builds DeviceReadings with the
-    /// readings in hour order and the flags telling which values the monitor reported.
+    /// readings in hour order, the flags telling which values the monitor reported, and the averages
+    /// of the hourly temperature, humidity and pressure.
     /// </summary>
     public class DeviceReadingsBuilder
     {
@@ -76,8 +78,21 @@ namespace Spruce.BusinessLayer
                 TemperaturePresented = TemperaturePresented || _readings.Any(r => r.Temperature != null),
                 HumidityPresented = HumidityPresented || _readings.Any(r => r.Humidity != null),
                 PressurePresented = _readings.Any(r => r.Pressure != null),
-                AlphaPresented = _readings.Any(r => r.Alpha != 0)
+                AlphaPresented = _readings.Any(r => r.Alpha != 0),
+                AverageTemperature = Average<TemperatureLevel, TemperatureUnit>(r => r.Temperature, (m, u) => new TemperatureLevel(m, u)),
+                AverageRelativeHumidity = Average<HumidityLevel, HumidityUnit>(r => r.Humidity, (m, u) => new HumidityLevel(m, u)),
+                AverageBarometricPressure = Average<PressureLevel, PressureUnit>(r => r.Pressure, (m, u) => new PressureLevel(m, u))
             };
+        }
+
+        /// <summary>
+        /// The mean of one value over the hours that have it, in the unit of its first hour; null when none has it.
+        /// </summary>
+        private TLevel Average<TLevel, TUnit>(Func<HourRow, TLevel> value, Func<double, TUnit, TLevel> level)
+            where TLevel : Level<TUnit> where TUnit : struct
+        {
+            var given = _readings.Select(value).Where(l => l != null).ToList();
+            return given.Count == 0 ? null : level(given.Average(l => l.Measure), given[0].Unit);
         }
     }
 }

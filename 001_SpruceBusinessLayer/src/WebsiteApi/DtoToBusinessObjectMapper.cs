@@ -81,7 +81,8 @@ namespace Spruce.BusinessLayer.WebsiteApi
                 operatorProfile.SignatureBase64 : null;
             if (operatorProfile.Fax != null || operatorProfile.Phone != null ||
                 operatorProfile.Country != null || operatorProfile.County != null ||
-                operatorProfile.City != null || operatorProfile.Address1 != null ||
+                operatorProfile.City != null || operatorProfile.State != null ||
+                operatorProfile.PostalCode != null || operatorProfile.Address1 != null ||
                 operatorProfile.Address2 != null)
             {
                 profile.contactInfo = new ContactInfo();

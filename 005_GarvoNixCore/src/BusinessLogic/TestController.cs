@@ -221,7 +221,7 @@ namespace GarvoNix.Core.BusinessLogic
 
             if (test.DeviceId.Type == DeviceType.SN1027)
             {
-                test.DeviceTestId = "SN-" + test.DeviceId.Serial + "-" + (test.Start?.ToString("yyyy_MM_dd_hh_mm") ?? testId.Uid);
+                test.DeviceTestId = "SN-" + test.DeviceId.Serial + "-" + (test.Start?.ToString("yyyy_MM_dd_HH_mm") ?? testId.Uid);
             }
 
             test.TesterFirstName = _userSettings?.TesterFirstName;
@@ -348,7 +348,7 @@ namespace GarvoNix.Core.BusinessLogic
             if (mockModeString.Contains(id.Device.Type.ToString()))
             {
                 // Autotests mode, Manual testers uses mocks from the Tester menu
-                activeDevice = new MockActiveDevice(device, true, MockUtils.GetResultsMock(DeviceType.RS2));
+                activeDevice = new MockActiveDevice(device, true, MockUtils.GetResultsMock(DeviceType.RS2)) { ActiveTest = (device as IActiveDeviceController)?.ActiveTest };
             }
             else
             {

@@ -90,7 +90,7 @@ namespace GarvoNix.Core.Navigation
         _currentViewModel?.OnDeviceRemoved(e.Id);
         _navigationStack.Clear();
         _currentPage = null;//so back button will not come back
-        NavigateToInternal("DeviceList", null);
+        NavigateTo(Pages.DeviceList);
       }
     }
 

@@ -9,6 +9,7 @@ using Spruce.BusinessLayer.Interfaces;
 using Spruce.BusinessLayer.Model.Profile;
 using Spruce.BusinessLayer.Model.Session;
 using Spruce.BusinessLayer.WebsiteApi;
+using GarvoNix.Core.Messages;
 using GarvoNix.Core.Properties;
 using GarvoNix.Core.ViewModel.Utils;
 using IDialogService = GalaSoft.MvvmLight.Views.IDialogService;
@@ -78,6 +79,7 @@ namespace GarvoNix.Core.ViewModel
             _userSettings.SessionToken = sessionToken;
             ProcessSuccessLogin();
             await FillUserProfile();
+            Messenger.Default.Send(new NotificationMessage<ProfileChanged>(new ProfileChanged { UserSettings = _userSettings }, "Profile has been changed"));
             System.Windows.Input.CommandManager.InvalidateRequerySuggested();
         }
 

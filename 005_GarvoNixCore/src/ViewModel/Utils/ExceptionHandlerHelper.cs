@@ -27,7 +27,7 @@ namespace GarvoNix.Core.ViewModel.Utils
 			else
 			{
 				bool res = await dialogService.ShowMessage(
-					Resources.UnexpectedErrorMessageTemplate,
+					string.Format(Resources.UnexpectedErrorMessageTemplate, exception.Message),
 					Resources.Error, Resources.SendReport, Resources.Cancel, null);
 				return res;
 			}
