@@ -312,8 +312,9 @@ namespace RS2Monitor
                     MinRadon = records.Count == 0 ? (ushort)0 : records.Min(r => r.RadonConcentration),
                     MaxRadon = records.Count == 0 ? (ushort)0 : records.Max(r => r.RadonConcentration),
                     AverageTemp = 21,
-                    AverageHumidity = 45,
-                    AveragePressure = 10130,
+                    AverageHumidity = records.Count == 0 ? (ushort)0 : (ushort)Math.Round(records.Average(r => r.Humidity)),
+                    // hundredths of a kPa
+                    AveragePressure = records.Count == 0 ? (ushort)0 : (ushort)Math.Round(records.Average(r => r.Pressure) * 100.0),
                     Delay = test.Delay
                 },
                 DataRecords = records
