@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Utils;
+using Spruce.BusinessLayer.WebsiteApi;
 using Spruce.DataLayer;
 using Xunit;
 
@@ -24,6 +26,17 @@ namespace GarvoNix.Tests.BusinessLayer
             Assert.False(readings.HumidityPresented);
             Assert.True(readings.AlphaPresented);
             Assert.Equal(new RadonLevel(2.0), readings.Avg);
+        }
+
+        [Fact]
+        public void ProfilesWithTheSameRolesAreEqualAndHashAlike()
+        {
+            const string json = "{\"id\":\"7\",\"roles\":[\"Tester\"]}";
+            var first = JsonConvert.DeserializeObject<ProfileDto>(json);
+            var second = JsonConvert.DeserializeObject<ProfileDto>(json);
+
+            Assert.Equal(first, second);
+            Assert.Equal(first.GetHashCode(), second.GetHashCode());
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using GarvoNix.Tests.Support;
 using Spruce.BusinessLayer;
@@ -91,9 +93,14 @@ namespace GarvoNix.Tests.BusinessLayer
             var extId = await api.UploadTestDetails(new TestDetails { DeviceId = new DeviceId(DeviceType.RS300, "300417"), DeviceTestId = "0057" });
             var results = Encoding.ASCII.GetBytes("1 2.5\r\n2 2.7\r\n");
 
-            var response = await api.UploadTestResults(extId, results, true, DateTime.UtcNow);
+            var end = new DateTime(2026, 3, 5, 14, 30, 0, DateTimeKind.Utc);
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
+            var response = await api.UploadTestResults(extId, results, true, end);
+            Thread.CurrentThread.CurrentCulture = culture;
 
             Assert.True(response.IsCompleted);
+            Assert.Equal(end, (await api.DownloadTestDetails(extId)).End.Value.UtcDateTime);
             Assert.Equal(results, await api.DownloadCsv(extId));
             Assert.Contains(extId, await api.GetReportDownloadUrl(extId, "Summary"));
             Assert.Contains("Summary", (await api.ReportTemplates(null)).Select(t => t.Id));

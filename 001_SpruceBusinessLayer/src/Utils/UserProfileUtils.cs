@@ -6,7 +6,7 @@ namespace Spruce.BusinessLayer.Utils
     {
         public static string ToFullName(string firstName, string lastName)
         {
-            var fullName = firstName + " " + lastName;
+            var fullName = (firstName + " " + lastName).Trim();
             return string.IsNullOrWhiteSpace(fullName) ? null : fullName;
         }
     }

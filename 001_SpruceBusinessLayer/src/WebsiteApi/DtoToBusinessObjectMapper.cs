@@ -217,8 +217,8 @@ namespace Spruce.BusinessLayer.WebsiteApi
                     (decimal)TemperatureUnitsOfMeasureConverters.ToUnitOfMeasure(
                         testDetails.QCAverageTemperature, testDetails.QCMeasureUnits).Measure
             };
-            if (testDetails.Phone != null || testDetails.Country != null || testDetails.County != null || 
-                testDetails.City != null || testDetails.PostalCode != null || testDetails.Address1 != null ||
+            if (testDetails.Phone != null || testDetails.Fax != null || testDetails.Country != null || testDetails.County != null || 
+                testDetails.City != null || testDetails.State != null || testDetails.PostalCode != null || testDetails.Address1 != null ||
                 testDetails.Address2 != null)
             {
                 testDetailsDto.contactInfo = new ContactInfo();

@@ -250,7 +250,7 @@ namespace Spruce.BusinessLayer.WebsiteApi
         hashCode = (hashCode * 397) ^ (firstName != null ? firstName.GetHashCode() : 0);
         hashCode = (hashCode * 397) ^ (lastName != null ? lastName.GetHashCode() : 0);
         hashCode = (hashCode * 397) ^ enabled.GetHashCode();
-        hashCode = (hashCode * 397) ^ (roles != null ? roles.GetHashCode() : 0);
+        hashCode = (hashCode * 397) ^ (roles != null ? roles.Aggregate(0, (h, r) => (h * 397) ^ (r?.GetHashCode() ?? 0)) : 0);
         hashCode = (hashCode * 397) ^ (unitOfMeasure != null ? unitOfMeasure.GetHashCode() : 0);
         hashCode = (hashCode * 397) ^ (email != null ? email.GetHashCode() : 0);
         hashCode = (hashCode * 397) ^ (timeZoneId != null ? timeZoneId.GetHashCode() : 0);

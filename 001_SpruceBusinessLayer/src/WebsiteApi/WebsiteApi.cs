@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IdentityModel.Tokens.Jwt;
 using System.Linq;
 using System.Net;
@@ -186,7 +187,6 @@ namespace Spruce.BusinessLayer.WebsiteApi
 
 	    public async Task<SessionToken> LogInAsync(string username, string password)
         {
-            var httpClient = new HttpClient();
             var uri = new Uri(_baseUri,  _configuration.ApiVersion + _configuration.Acount + "/Login");
 
             var loginDto = new LoginDto {email = username, password = password};
@@ -194,7 +194,11 @@ namespace Spruce.BusinessLayer.WebsiteApi
             var json = JsonConvert.SerializeObject(loginDto);
             var loginContent = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PostAsync(uri, loginContent);
+            HttpResponseMessage response;
+            using (var httpClient = new HttpClient())
+            {
+                response = await httpClient.PostAsync(uri, loginContent);
+            }
 
             if (response.IsSuccessStatusCode)
             {
@@ -391,7 +395,7 @@ namespace Spruce.BusinessLayer.WebsiteApi
                 content.Add(new StringContent(isCompleted.ToString()), "isCompleted");
                 if (end.HasValue)
                 {
-                    content.Add(new StringContent(end.Value.ToString()), "end");
+                    content.Add(new StringContent(end.Value.ToString(CultureInfo.InvariantCulture)), "end");
                 }
                 using (var response = await _session.Client.PostAsync(uri, content))
                 {
