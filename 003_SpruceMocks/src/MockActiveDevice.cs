@@ -77,6 +77,7 @@ namespace Spruce.Mocks
         {
             _deviceInfo = new MockDevice(id, indicators, batteryLevel, hoursRecorded, testInProgress, testId,
                                          handshaked,qcCounter);
+            CompletedTests = new List<TestDetails>();
         }
 
         /// <summary>
@@ -91,6 +92,7 @@ namespace Spruce.Mocks
             _deviceInfo = new MockDevice(deviceInfo.Id, deviceInfo.Indicators, deviceInfo.BatteryLevel, deviceInfo.HoursRecorded, deviceInfo.TestInProgress, deviceInfo.TestId,true,deviceInfo.QCCounter);
             _isConnected = isConnected;
             _data = resultData;
+            CompletedTests = new List<TestDetails>();
         }
 
         /// <summary>

@@ -161,7 +161,7 @@ namespace Spruce.Mocks
 
 		/// <summary>
 		/// Changes go to data at once, while All reads oldData, so an insert shows in All only
-		/// after Save points oldData at data.
+		/// after Save copies data into oldData.
 		/// </summary>
 		internal class MockTestResultRepository : IRepository<TestResultEntity>
 		{
@@ -265,9 +265,9 @@ namespace Spruce.Mocks
 					e.Modified = dt;
 				}
 				insertedData.Clear();
-				// This assigns the reference, not a copy, so after Save both fields name the same
-				// list.
-				oldData = data;
+				// The saved list is a copy, so later changes to data stay out of All until the next
+				// Save.
+				oldData = new List<TestResultEntity>(data);
 			}
 
 			/// <summary>
@@ -275,9 +275,9 @@ namespace Spruce.Mocks
 			/// </summary>
 			internal void Refresh()
 			{
-				// Points data back at whatever list oldData names. The pending insert and update
+				// Points data back at a copy of the saved list. The pending insert and update
 				// lists are not cleared here, so a later Save still stamps those entities.
-				data = oldData;
+				data = new List<TestResultEntity>(oldData);
 			}
 
 			// data

@@ -41,9 +41,9 @@ namespace Spruce.Mocks
 			_PID = pid;
 			_connectedDevices = new List<HIDDevice>();
 			// Built disabled; only OnConnectTimer starts it.
-			_disconnectTimer = new DispatcherTimer(disconnectPeriod, DispatcherPriority.Normal,
+			_disconnectTimer = new DispatcherTimer(_canDisconnect ? disconnectPeriod : TimeSpan.Zero, DispatcherPriority.Normal,
 				OnDisconnectTimer, Dispatcher.CurrentDispatcher) {IsEnabled = false};
-			_connectTimer = new DispatcherTimer(connectPeriod, DispatcherPriority.Normal,
+			_connectTimer = new DispatcherTimer(connectPeriod < TimeSpan.Zero ? TimeSpan.Zero : connectPeriod, DispatcherPriority.Normal,
 				OnConnectTimer, Dispatcher.CurrentDispatcher);
 
 			// Any period above -1 second, zero included, starts the connect timer here. A period

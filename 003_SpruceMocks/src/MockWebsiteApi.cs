@@ -21,6 +21,7 @@ namespace Spruce.Mocks
         public SessionToken LogIn(string username, string password)
         {
             Debug.WriteLine("LogIn: username: " + username);
+            isLogedIdn = true;
             return new SessionToken {UserId = username, Token = "session-token-123"};
         }
 
