@@ -293,7 +293,8 @@ namespace RS2Monitor
                 TotalAlphaCounts = (ushort)(Radon(hour) * 2),
                 Temperature = 21,
                 Humidity = (ushort)(40 + hour % 10),
-                Pressure = 101,
+                // hundredths of a kPa
+                Pressure = 10130,
                 Event = Event.None
             }).ToList();
 
@@ -313,8 +314,7 @@ namespace RS2Monitor
                     MaxRadon = records.Count == 0 ? (ushort)0 : records.Max(r => r.RadonConcentration),
                     AverageTemp = 21,
                     AverageHumidity = records.Count == 0 ? (ushort)0 : (ushort)Math.Round(records.Average(r => r.Humidity)),
-                    // hundredths of a kPa
-                    AveragePressure = records.Count == 0 ? (ushort)0 : (ushort)Math.Round(records.Average(r => r.Pressure) * 100.0),
+                    AveragePressure = records.Count == 0 ? (ushort)0 : (ushort)Math.Round(records.Average(r => r.Pressure)),
                     Delay = test.Delay
                 },
                 DataRecords = records

@@ -10,6 +10,7 @@ using Spruce.DataLayer;
 using Spruce.Mocks;
 using Spruce.Parser.BelnodorRS2;
 using Spruce.Parser.BelnodorRS2.Crc;
+using Spruce.Parser.BelnodorRS2.Mapping;
 using Xunit;
 
 namespace GarvoNix.Tests.Parser
@@ -39,6 +40,7 @@ namespace GarvoNix.Tests.Parser
             Assert.Equal(new byte[] { 0x01, 12, 0, 0x80, 0x01, 7, 0, 0xDC, 0x05 }, result.Take(9));
             // ComPortAsyncReader expects the payload size at offset 1 plus five bytes.
             Assert.Equal(result.Length, BitConverter.ToUInt16(result, 1) + 5);
+            Assert.Equal((byte)PacketType.ResetQcRequest, _factory.ResetQcRequest()[3]);
         }
 
         [Fact]
@@ -57,6 +59,9 @@ namespace GarvoNix.Tests.Parser
             Assert.Equal(new RadonLevel(2.7), r.HourReadings[0].RadonLevel);
             Assert.Equal(new RadonLevel(3.5), r.Avg);
             Assert.Equal(new PressureLevel(101.3, PressureUnit.Kilopascals), r.AverageBarometricPressure);
+            Assert.Equal(new PressureLevel(101.3, PressureUnit.Kilopascals), r.HourReadings[1].Pressure);
+            var testId = new StringToTestIdConverter().Convert(r.TestId, null, null);
+            Assert.Equal(new ulong[] { 12, 1526374800 }, new ulong[] { testId.TestSerial, testId.TestTimestamp });
             Assert.Equal(TimeSpan.FromHours(4), r.TestEnd - r.TestStart);
         }
 

@@ -48,7 +48,7 @@ namespace Spruce.Parser.BelnodorRS2
 
         public byte[] ResetQcRequest()
         {
-            return RequestBuilder<VersionRequest>.create();
+            return RequestBuilder<ResetQcRequest>.create();
         }
 
         public byte[] GetTestListRequest()

@@ -18,7 +18,7 @@ namespace Spruce.Parser.BelnodorRS2.Mapping {
                 .ForMember(t => t.Battery, s => s.MapFrom(dr => dr.Event.HasFlag(Event.Battery)))
                 .ForMember(t => t.Hour, s => s.Ignore())
                 .ForMember(t => t.Humidity, s => s.MapFrom(dr => new HumidityLevel(dr.Humidity, HumidityUnit.RelativeHumidityPercent)))
-                .ForMember(t => t.Pressure, s => s.MapFrom(dr => new PressureLevel(dr.Pressure, PressureUnit.Kilopascals)))
+                .ForMember(t => t.Pressure, s => s.MapFrom(dr => new PressureLevel((double)dr.Pressure / 100.0, PressureUnit.Kilopascals)))
                 .ForMember(t => t.RadonLevel, s => s.MapFrom(dr => new RadonLevel((double)dr.RadonConcentration / 10.0,RadonUnit.PicoCuriesPerLiter)))
                 .ForMember(t => t.Tamper, s => s.MapFrom(dr => dr.Event.HasFlag(Event.TiltMotion)))
                 .ForMember(t => t.Temperature, s => s.MapFrom(dr => new TemperatureLevel(dr.Temperature, TemperatureUnit.Celsius)))

@@ -1,5 +1,6 @@
 /*
- * Builds a TestId by reading the string's UTF-8 bytes as raw binary fields, not by parsing digits.
+ * Builds a TestId from the serial, hyphen, timestamp text that TestIdToStringConverter renders;
+ * 7-1500 gives serial 7 and timestamp 1500.
  */
 using System;
 using System.Text;
@@ -11,13 +12,11 @@ namespace Spruce.Parser.BelnodorRS2.Mapping
     {
         public TestId Convert(string source, TestId destination, ResolutionContext context)
         {
-            // Needs at least 10 bytes: bytes 0–1 hold the serial and bytes 2–9 the timestamp, in
-            // machine byte order; shorter input throws.
-            var idBytes = Encoding.UTF8.GetBytes(source);
+            var idParts = source.Split('-');
             var testId = new TestId
             {
-                TestSerial = BitConverter.ToUInt16(idBytes, 0),
-                TestTimestamp = BitConverter.ToUInt64(idBytes, 2)
+                TestSerial = ushort.Parse(idParts[0]),
+                TestTimestamp = ulong.Parse(idParts[1])
             };
             return testId;
         }
