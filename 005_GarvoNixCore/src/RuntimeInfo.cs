@@ -22,9 +22,10 @@ namespace GarvoNix.Core
             {
                 var productNameKey = @"SOFTWARE\Wow6432Node\Microsoft\Windows NT\CurrentVersion";
                 var key = Microsoft.Win32.Registry.LocalMachine;
-                var subKey = key.OpenSubKey(productNameKey);
-
-                osVersion = subKey?.GetValue("ProductName")?.ToString() ?? osVersion;
+                using (var subKey = key.OpenSubKey(productNameKey))
+                {
+                    osVersion = subKey?.GetValue("ProductName")?.ToString() ?? osVersion;
+                }
             }
             catch {} // Can happen if registry queries are disabled through Group Policy settings.
 

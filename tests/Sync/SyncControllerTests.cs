@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Threading;
 using CommonServiceLocator;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
@@ -78,13 +79,11 @@ namespace GarvoNix.Tests.Sync
             Assert.Equal(failing.Uid, _local.Storage.FindWaitingSynchronization().Single().Uid);
         }
 
-        [Fact]
-        public async Task RS2TestsStoredAfterAFailedSyncAreRetriedAndDropped()
+        private TestDetails StoreRS2TestAfterAFailedSync()
         {
-            var device = new DeviceId(DeviceType.ALPHA310, NewId());
             var test = new TestDetails
             {
-                Uid = NewId(), DeviceId = device, DeviceTestId = NewId(), CustomerName = "Jo Smith",
+                Uid = NewId(), DeviceId = new DeviceId(DeviceType.ALPHA310, NewId()), DeviceTestId = NewId(), CustomerName = "Jo Smith",
                 IsCompleted = true, Results = new DeviceReadingsBuilder().ToReadings(), RawResults = new byte[] { 1, 2 }
             };
             var ioc = new SimpleIoc();
@@ -92,6 +91,14 @@ namespace GarvoNix.Tests.Sync
             ServiceLocator.SetLocatorProvider(() => ioc);
 
             _sync.StoreInLocal(test.Id);
+            return test;
+        }
+
+        [Fact]
+        public async Task RS2TestsStoredAfterAFailedSyncAreRetriedAndDropped()
+        {
+            var test = StoreRS2TestAfterAFailedSync();
+            var device = test.DeviceId;
             Assert.Equal(1, _sync.CountHaveAlreadyTriedToSyncTestDetails());
             var result = await _sync.SendHaveAlreadyTriedToSendTests();
 
@@ -100,6 +107,37 @@ namespace GarvoNix.Tests.Sync
             Assert.Equal(0, _sync.CountHaveAlreadyTriedToSyncTestDetails());
             Assert.Null(_local.Storage.GetDetails(test.Id));
             Assert.Equal("Jo Smith", (await _api.SearchByDeviceAndTestId(device, test.DeviceTestId)).CustomerName);
+        }
+
+        [Fact]
+        public void AutomaticRetryRunsUntilItsSendEndsAndReportsACountThatFails()
+        {
+            StoreRS2TestAfterAFailedSync();
+            var reported = new List<SyncResult>();
+            var frame = new DispatcherFrame();
+            Messenger.Default.Register<NotificationMessage<SyncResult>>(this, m =>
+            {
+                reported.Add(m.Content);
+                frame.Continue = false;
+            });
+            var automatic = new AutomaticSyncController(_sync, new MockLogger(), TimeSpan.FromMilliseconds(50)) { Enabled = true };
+            var runningWhileSending = false;
+            _sync.OnWaitingSyncCountChanged += (s, e) => runningWhileSending = automatic.IsRunning;
+            var guard = new DispatcherTimer { Interval = TimeSpan.FromSeconds(15) };
+            guard.Tick += (s, e) => frame.Continue = false;
+            guard.Start();
+
+            Dispatcher.PushFrame(frame);
+            Assert.True(runningWhileSending);
+
+            // a count that fails is reported, not lost
+            frame = new DispatcherFrame();
+            _local.UnitOfWork.Dispose();
+            Dispatcher.PushFrame(frame);
+            Messenger.Default.Unregister(this);
+            automatic.Enabled = false;
+            guard.Stop();
+            Assert.Equal(new[] { true, false }, reported.Select(r => r.IsSuccess));
         }
 
         [Fact]

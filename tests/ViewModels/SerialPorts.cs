@@ -19,12 +19,20 @@ namespace GarvoNix.Tests.ViewModels
 
         public SerialPort GetPortByName(string name) => new SerialPort(name);
 
-        public IEnumerable<SerialPortInfo> ListPorts() => Enumerable.Empty<SerialPortInfo>();
+        private readonly List<string> _plugged = new List<string>();
 
-        public void Plug(string name) =>
-            OnPortConnected?.Invoke(this, new SerialPortControllerEventArgs(name, SerialPortType.BelnoDor));
+        public IEnumerable<SerialPortInfo> ListPorts() => _plugged.Select(name => new SerialPortInfo { Name = name, Available = true }).ToList();
 
-        public void Unplug(string name) =>
+        public void Plug(string name, SerialPortType type = SerialPortType.BelnoDor)
+        {
+            _plugged.Add(name);
+            OnPortConnected?.Invoke(this, new SerialPortControllerEventArgs(name, type));
+        }
+
+        public void Unplug(string name)
+        {
+            _plugged.Remove(name);
             OnPortDisconnected?.Invoke(this, new SerialPortControllerEventArgs(name, SerialPortType.Unknown));
+        }
     }
 }

@@ -1,6 +1,6 @@
 /*
  * Periodically retries uploading test results whose earlier sync attempt failed. A DispatcherTimer
- * raises Timer_Tick, which pauses the timer, calls SendToServer and re-enables it. SendToServer
+ * raises Timer_Tick, which pauses the timer, awaits SendToServer and re-enables it. SendToServer
  * sends only when ISyncController reports such tests, then logs the synced count or broadcasts a
  * failure notice through the MVVM Light messenger. The timer is off after construction until
  * Enabled is set to true.
@@ -66,7 +66,7 @@ namespace GarvoNix.Core.BusinessLogic
             }
         }
 
-        private void Timer_Tick(object sender, EventArgs e)
+        private async void Timer_Tick(object sender, EventArgs e)
         {
 
             // Pausing and then re-enabling the timer also restarts its interval count, so the next
@@ -75,20 +75,20 @@ namespace GarvoNix.Core.BusinessLogic
 
             IsRunning = true;
 
-            SendToServer();
+            await SendToServer();
 
             IsRunning = false;
 
-            _timer.IsEnabled = true;
+            _timer.IsEnabled = _enabled;
 
         }
 
         private async Task SendToServer()
         {
 
-            if (_syncController.CountHaveAlreadyTriedToSyncTestDetails() > 0)
+            try
             {
-                try
+                if (_syncController.CountHaveAlreadyTriedToSyncTestDetails() > 0)
                 {
                     var result = await _syncController.SendHaveAlreadyTriedToSendTests();
 
@@ -98,15 +98,15 @@ namespace GarvoNix.Core.BusinessLogic
                     }
 
                 }
-                catch (Exception)
-                {
-                    // Any exception from the send is reported the same way, as a result with zero
-                    // synced tests, to every recipient registered for this message type.
-                    var result = new Interfaces.SyncResult(false, 0, false);
+            }
+            catch (Exception)
+            {
+                // Any exception from the count or the send is reported the same way, as a result
+                // with zero synced tests, to every recipient registered for this message type.
+                var result = new Interfaces.SyncResult(false, 0, false);
 
-                    GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(
-                        new GalaSoft.MvvmLight.Messaging.NotificationMessage<Interfaces.SyncResult>(result, "Error to sync tests has been already tried to sync."));
-                }
+                GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(
+                    new GalaSoft.MvvmLight.Messaging.NotificationMessage<Interfaces.SyncResult>(result, "Error to sync tests has been already tried to sync."));
             }
         }
     }

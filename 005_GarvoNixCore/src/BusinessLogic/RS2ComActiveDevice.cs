@@ -34,6 +34,7 @@ namespace GarvoNix.Core.BusinessLogic
         private readonly int TESTS_MAX_COUNT;
         private readonly int QC_COUNTER_LIMIT;
         private readonly int PAUSE_BETWEEN_REQUEST = 100;
+        private readonly int AUTH_REQUEST_MAX_COUNT = 10;
         private readonly IRS2CommandSender _commandSender;
         private readonly SerialPort _port;
         private IDevice _deviceInfo;
@@ -99,10 +100,18 @@ namespace GarvoNix.Core.BusinessLogic
                 _logger.Trace(Subsystem.DeviceSerialPort, "Authentication request:");
                 var authtRequest = _protocolFactory.GetAuthRequest(connectionResponse);
                 ConnectResponse auth = null;
-                while (auth == null || auth.ConnectStatus == ConnectStatus.Pending)
+                int authCount = 0;
+                while ((auth == null || auth.ConnectStatus == ConnectStatus.Pending) && authCount++ < AUTH_REQUEST_MAX_COUNT)
                 {
+                    await Task.Delay(TimeSpan.FromMilliseconds(PAUSE_BETWEEN_REQUEST), cts);
                     MemoryStream authStream = await _commandSender.SendRequest(authtRequest, cts);
                     auth = _protocolFactory.ParseConnectResponse(authStream);
+                }
+
+                if (auth == null || auth.ConnectStatus == ConnectStatus.Pending)
+                {
+                    _logger.Log(LogLevel.Trace, Subsystem.DeviceSerialPort, "No auth response");
+                    throw new ComNoRs2ConnectionResponseException("No auth response", _port.PortName);
                 }
 
                 if (auth.ConnectStatus == ConnectStatus.Denied)
@@ -129,10 +138,12 @@ namespace GarvoNix.Core.BusinessLogic
                     catch (OperationCanceledException exception)
                     {
                         _logger.LogException(Subsystem.DeviceSerialPort, exception);
+                        ActiveTest = new TestDetails { Uid = _deviceInfo.TestId, DeviceId = _deviceInfo.Id, DeviceTestId = _deviceInfo.TestId };
                     }
                     catch (Exception exception)
                     {
                         _logger.LogException(Subsystem.DeviceSerialPort, exception);
+                        ActiveTest = new TestDetails { Uid = _deviceInfo.TestId, DeviceId = _deviceInfo.Id, DeviceTestId = _deviceInfo.TestId };
                     }
                 }
 
@@ -301,11 +312,11 @@ namespace GarvoNix.Core.BusinessLogic
             var qcRequest = _protocolFactory.GetQcRequest();
             MemoryStream outStream = await _commandSender.SendRequest(qcRequest, null, cts, null, _handshakeReadTimeSpan);
             var response = _protocolFactory.ParseCommandAckResponse(outStream);
-            _deviceInfo = RS2DeviceInfo.CloneQc(_deviceInfo, 0);
             if (response == null)
             {
                 throw new DeviceCommunicationException("There is an error answer on Reset QC request");
             }
+            _deviceInfo = RS2DeviceInfo.CloneQc(_deviceInfo, 0);
             _logger.Log(LogLevel.Trace, Subsystem.DeviceSerialPort, "QC counter has been reset.");
         }
 
@@ -511,7 +522,7 @@ namespace GarvoNix.Core.BusinessLogic
         public int HoursRecorded => _deviceInfo.HoursRecorded;
         public bool TestInProgress => _deviceInfo.TestInProgress;
         public string TestId => _deviceInfo.TestId;
-        public ulong TestTimestamp { get; }
+        public ulong TestTimestamp => _deviceInfo.TestTimestamp;
         public DateTimeOffset DeviceUtcDateTime => _deviceInfo.DeviceUtcDateTime;
         public string DeviceTimeZone => _deviceInfo.DeviceTimeZone;
         public int QCCounter => _deviceInfo.QCCounter;

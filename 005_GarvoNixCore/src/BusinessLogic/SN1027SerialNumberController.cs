@@ -68,7 +68,7 @@ namespace GarvoNix.Core.BusinessLogic
             var values = _unitOfWork.UsedDeviceRepository.All.Where(d => d.DeviceType == dt).OrderBy(d => d.Serial).Select(d => d.Serial).ToList();
             if (!string.IsNullOrEmpty(startsWith))
             {
-                return values.Where(s => s.StartsWith(startsWith)).ToList();
+                return values.Where(s => s.StartsWith(startsWith.ToUpperInvariant().Trim())).ToList();
             }
             return values;
         }

@@ -273,7 +273,7 @@ namespace GarvoNix.Core.BusinessLogic
             try
             {
                 var taskList = tasks.ToArray();
-                Task.WaitAll(taskList);
+                await Task.WhenAll(taskList);
             }
             catch (Exception)
             {

@@ -58,6 +58,8 @@ namespace GarvoNix.Core.Device
           var sinceLastFlush = 0;
           var flushThreshold = 100;
           var totalExpectedBytes = 0;
+          //the packet's first bytes, up to its byte count, gathered over the reads
+          var header = new byte[_packetLenghtOffset + 2];
           bool allDataRead = false;
 
           while (readBytes >= 0 && !allDataRead)
@@ -87,11 +89,15 @@ namespace GarvoNix.Core.Device
             }
 
             readBytes = await task;
+            for (var i = 0; i < readBytes && totalReadBytes + i < header.Length; i++)
+            {
+              header[totalReadBytes + i] = buffer[i];
+            }
             totalReadBytes += readBytes;
 
-            if (totalExpectedBytes == 0 && readBytes > _packetLenghtOffset + 2)
+            if (totalExpectedBytes == 0 && totalReadBytes >= header.Length)
             {
-              totalExpectedBytes = BitConverter.ToUInt16(buffer, _packetLenghtOffset);
+              totalExpectedBytes = BitConverter.ToUInt16(header, _packetLenghtOffset);
               totalExpectedBytes += _packetOverhead;
             }
 

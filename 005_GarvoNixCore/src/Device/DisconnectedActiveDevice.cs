@@ -35,7 +35,7 @@ namespace GarvoNix.Core.Device
 
         public string TestId => this._deviceInfo.TestId;
 
-        public ulong TestTimestamp { get; }
+        public ulong TestTimestamp => this._deviceInfo.TestTimestamp;
 
         public DateTimeOffset DeviceUtcDateTime => this._deviceInfo.DeviceUtcDateTime;
 
@@ -43,7 +43,7 @@ namespace GarvoNix.Core.Device
 
         public bool CanConnect => false;
 
-        public bool IsBatteryCharing { get; }
+        public bool IsBatteryCharing => this._deviceInfo.IsBatteryCharing;
 
         public async Task<bool> Connect()
         {
@@ -63,6 +63,7 @@ namespace GarvoNix.Core.Device
         {
            Task t = new Task(() => { throw new InvalidOperationException("Device is not connected"); });
             t.Start();
+            await t;
         }
 
         public Task<IList<TestDetails>> GetCompletedTest(CancellationToken ct, Action<DownloadDataProgress> progressCallback)

@@ -172,7 +172,7 @@ namespace GarvoNix.Core.Device
                     string deviceId = string.Empty;
                     string classGuid = string.Empty;
                     var res = searcher.Get().Cast<ManagementBaseObject>().ToList();
-                    var device = res.FirstOrDefault(p => p["Caption"].ToString().Contains(portName));
+                    var device = res.FirstOrDefault(p => p["Caption"].ToString().Contains("(" + portName + ")"));
                     if (device != null)
                     {
                         _logger.Trace(Subsystem.PeripheralDevice, "Device is found in PnP registry");
@@ -229,7 +229,7 @@ namespace GarvoNix.Core.Device
                     var query = from p in searcher.Get().Cast<ManagementBaseObject>().ToList()
                                 select p["Caption"].ToString();
 
-                    return query.FirstOrDefault(s => s.Contains(portName));
+                    return query.FirstOrDefault(s => s.Contains("(" + portName + ")"));
                 }
             }
             catch (Exception e)

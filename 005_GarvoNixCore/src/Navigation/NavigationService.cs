@@ -105,6 +105,12 @@ namespace GarvoNix.Core.Navigation
         return;
       }
 
+      if (!_navigationStack.Contains(record))
+      {
+        NavigateTo(record.Page, record.Param);
+        return;
+      }
+
       while (_navigationStack.Count > 0 && _navigationStack.Peek() is NavigationRecord elem)
       {
         if (elem.Equals(record))
@@ -113,7 +119,7 @@ namespace GarvoNix.Core.Navigation
           _currentPage = elem;
           _navigationStack.Pop();
           Debug.WriteLine($"Back to {elem}");
-          NavigateToInternal(elem.Page, elem.Param);
+          _currentPage = new NavigationRecord(elem.Page, elem.Param, NavigateToInternal(elem.Page, elem.Param));
 
           UpdateCurrentDeviceView();
           OnNavigationStackChanged?.Invoke(this, new NavigationEventArgs(_currentPage));
@@ -139,7 +145,7 @@ namespace GarvoNix.Core.Navigation
         _currentPage?.View?.OnDeactivate(_currentPage.Param);
         _currentPage = elem;
         Debug.WriteLine($"Back to {elem}");
-        NavigateToInternal(elem.Page, elem.Param);
+        _currentPage = new NavigationRecord(elem.Page, elem.Param, NavigateToInternal(elem.Page, elem.Param));
 
         UpdateCurrentDeviceView();
         OnNavigationStackChanged?.Invoke(this, new NavigationEventArgs(_currentPage));
@@ -157,6 +163,7 @@ namespace GarvoNix.Core.Navigation
       {
         // clear stack
         _navigationStack.Clear();
+        _currentPage?.View?.OnDeactivate(_currentPage.Param);
         _currentPage = null;
       }
 

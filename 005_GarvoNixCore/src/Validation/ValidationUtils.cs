@@ -10,7 +10,7 @@ namespace GarvoNix.Core.Validation
 {
     public static class ValidationUtils
     {
-        private static readonly Regex EmailRegex = new Regex(@"^[a-zA-Z0-9.!#$%&’*+/=?^_`{|}~-]+@[a-zA-Z0-9-]+(?:\.[a-zA-Z0-9-]+)*$");
+        private static readonly Regex EmailRegex = new Regex(@"^[a-zA-Z0-9.!#$%&'*+/=?^_`{|}~-]+@[a-zA-Z0-9-]+(?:\.[a-zA-Z0-9-]+)*$");
         private static readonly Regex PhoneRegex = new Regex(@"^\+?[0-9 \-()\\\/]{6,20}$");
         private static readonly Regex NumberChecker;
         private const int MaxFieldLength = 100;

@@ -26,7 +26,7 @@ namespace GarvoNix.Core.ViewModel
 
             _service = service;
             _service.OnNavigationStackChanged += ServiceOnOnNavigationStackChanged;
-            Crumbs = new ObservableCollection<BreadCrumbVM>();
+            Crumbs = Crumbs ?? new ObservableCollection<BreadCrumbVM>();
 
         }
 
@@ -45,7 +45,7 @@ namespace GarvoNix.Core.ViewModel
 
             }
             Crumbs.Add(new BreadCrumbVM(this) { DisplayName = GetDisplayName(_service.CurrentNavigationPage), NavigationRecord = null, IsNavigable = false });
-            OnPropertyChanged("FillCrumbsFromNavigationService");
+            OnPropertyChanged(nameof(Crumbs));
         }
 
         private string GetDisplayName(NavigationRecord record)

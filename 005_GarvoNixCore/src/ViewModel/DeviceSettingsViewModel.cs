@@ -112,13 +112,17 @@ namespace GarvoNix.Core.ViewModel
             else
             {
                 
-                IsKnownDevice = true;
+                IsKnownDevice = false;
                 SerialNumber = null;
                 DeviceDate = null;
                 DeviceTime = null;
                 TestSinceLastQC = 0;
                 ResetCounterCommand = null;
             }
+            OnPropertyChanged(nameof(DeviceDate));
+            OnPropertyChanged(nameof(DeviceTime));
+            OnPropertyChanged(nameof(TestSinceLastQC));
+            OnPropertyChanged(nameof(ResetCounterCommand));
 
             HeaderViewModel.OnActivate(device);
         }

@@ -416,7 +416,7 @@ namespace GarvoNix.Core.ViewModel
             }
             else
             {
-                var oldComPort = AvailableComPorts.FirstOrDefault(p => p.Name.Equals(selectedComPort.Name));
+                var oldComPort = AvailableComPorts.FirstOrDefault(p => p.Name.Equals(selectedComPort?.Name));
                 _comPort = oldComPort;
             }
             

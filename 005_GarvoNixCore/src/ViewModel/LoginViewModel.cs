@@ -94,7 +94,7 @@ namespace GarvoNix.Core.ViewModel
                 _userSettings.CompanyName = profile?.CompanyName ?? _userSettings.CompanyName;
                 _userSettings.TimeZoneId = profile?.TimeZoneId ?? _userSettings.TimeZoneId;
                 _userSettings.UnitOfMeasarue = profile?.UnitOfMeasure ?? _userSettings.UnitOfMeasarue;
-                var timeZoneAbbr = timeZones.FirstOrDefault((t) => t.Id.Equals(profile?.TimeZoneId));
+                var timeZoneAbbr = timeZones.FirstOrDefault((t) => t.Id.Equals(_userSettings.TimeZoneId));
                 _userSettings.TimeZoneAbbr = timeZoneAbbr?.Abbr;
             }
             catch (Exception)

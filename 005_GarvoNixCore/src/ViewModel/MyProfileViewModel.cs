@@ -388,8 +388,10 @@ namespace GarvoNix.Core.ViewModel
                         return;
                     }
 
-                    var image = (Bitmap) Image.FromFile(filepath, true);
-                    SignaturePhotoBitmap = BitmapConversion.BitmapToBitmapSource(image);
+                    using (var image = (Bitmap) Image.FromFile(filepath, true))
+                    {
+                        SignaturePhotoBitmap = BitmapConversion.BitmapToBitmapSource(image);
+                    }
 
                 }, o => SignaturePhotoBitmap == null));
             }
@@ -397,7 +399,7 @@ namespace GarvoNix.Core.ViewModel
 
         public bool IsSignaturePresent
         {
-            get { return SignaturePhotoBitmap == null; }
+            get { return SignaturePhotoBitmap != null; }
         }
 
         public ICommand ClearSignatureCommand
@@ -430,6 +432,11 @@ namespace GarvoNix.Core.ViewModel
                     try
                     {
                         bool result = await _websiteApi.UpdateMyProfileAsync(_userSettings.SessionToken, _profile);
+                        if (!result)
+                        {
+                            await _dialogService.ShowMessage("My profile has not been updated.", "Error");
+                            return;
+                        }
                         _userSettings.TesterFirstName = _profile.FirstName;
                         _userSettings.TesterLastName = _profile.LastName;
                         _userSettings.CompanyName = _profile.CompanyName;

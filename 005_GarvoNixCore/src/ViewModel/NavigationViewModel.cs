@@ -72,6 +72,7 @@ namespace GarvoNix.Core.ViewModel
                         NotInSynchronizing = false;
                         OnPropertyChanged("NotInSynchronizing");
                         OnPropertyChanged("Synchronizing");
+                        OnPropertyChanged("CanSync");
                         SyncResult result = new SyncResult(false, 0, false);
                         try
                         {
@@ -79,6 +80,7 @@ namespace GarvoNix.Core.ViewModel
                         }
                         catch (Exception e)
                         {
+                            Messenger.Default.Send(new NotificationMessage<SyncResult>(result, "Sync ended"));
                         }
                         finally
                         {

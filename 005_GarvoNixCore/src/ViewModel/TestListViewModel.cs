@@ -66,6 +66,7 @@ namespace GarvoNix.Core.ViewModel
             _webApi = webApi;
             _dialogSevice = dialogSevice;
             Tests = new ObservableCollection<TestViewModelBase>();
+            Tests.CollectionChanged += (s, e) => OnPropertyChanged("NoData");
             _init = false;
             _dispatcherHelper = dispatcherHelper;
             Messenger.Default.Register<NotificationMessage<ProgressMessage>>(this, HandleMessage);
