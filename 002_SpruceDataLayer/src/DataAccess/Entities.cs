@@ -12,7 +12,7 @@ namespace Spruce.DataLayer.DataAccess
 
         }
 
-        public Entities(int commandTimeout) : base(new DbConnectionFactory().Create(ConfigurationManager.ConnectionStrings["Connection"].ConnectionString), false)
+        public Entities(int commandTimeout) : base(new DbConnectionFactory().Create(ConfigurationManager.ConnectionStrings["Connection"].ConnectionString), true)
         {
             Configuration.LazyLoadingEnabled = true;
             Configuration.ProxyCreationEnabled = true;
