@@ -2,8 +2,6 @@
  * Builds a TestId from the serial, hyphen, timestamp text that TestIdToStringConverter renders;
  * 7-1500 gives serial 7 and timestamp 1500.
  */
-using System;
-using System.Text;
 using AutoMapper;
 
 namespace Spruce.Parser.BelnodorRS2.Mapping
