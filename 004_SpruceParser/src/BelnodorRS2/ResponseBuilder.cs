@@ -49,7 +49,7 @@ namespace Spruce.Parser.BelnodorRS2
                 CommandNakResponse nak = ResponseBuilder<CommandNakResponse>.create(stream);
                 if (nak != null)
                 {
-                    throw new RS2NakException(PacketType.GetTestResultRequest.ToString(), (ushort)(nak.ErrorCode));
+                    throw new RS2NakException(resultType.Name, (ushort)(nak.ErrorCode));
                 }
             }
         }
