@@ -1,5 +1,3 @@
-using System.Dynamic;
-
 namespace Spruce.BusinessLayer.Utils
 {
     public static class UserProfileUtils

@@ -1,7 +1,6 @@
 using System;
 using Spruce.BusinessLayer.Model.Profile;
 using System.ComponentModel;
-using System.Linq;
 using System.Collections.Generic;
 
 namespace Spruce.BusinessLayer.WebsiteApi

@@ -16,7 +16,6 @@ using Spruce.BusinessLayer.Model.Reports;
 using Spruce.BusinessLayer.Model.Session;
 using Spruce.BusinessLayer.Model.Settings;
 using Spruce.BusinessLayer.Properties;
-using SpruceTimeZone = Spruce.BusinessLayer.WebsiteApi.SpruceTimeZone;
 
 namespace Spruce.BusinessLayer.WebsiteApi
 {
