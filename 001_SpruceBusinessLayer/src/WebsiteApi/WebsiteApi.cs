@@ -89,8 +89,8 @@ namespace Spruce.BusinessLayer.WebsiteApi
 
             if (response.IsSuccessStatusCode)
             {
-                var operatorProfileString = await response.Content.ReadAsStringAsync();
-                return JsonConvert.DeserializeObject<SpruceTimeZone[]>(operatorProfileString);
+                var timeZonesString = await response.Content.ReadAsStringAsync();
+                return JsonConvert.DeserializeObject<SpruceTimeZone[]>(timeZonesString);
             }
             var error = await response.Content.ReadAsStringAsync();
             throw new WebSiteApiException((int) response.StatusCode, error);
@@ -356,8 +356,8 @@ namespace Spruce.BusinessLayer.WebsiteApi
 
                 if (response.IsSuccessStatusCode)
                 {
-                    var tokenJsonString = await response.Content.ReadAsStringAsync();
-                    var uploadTestDetailsDto = JsonConvert.DeserializeObject<UploadTestDetailsDto>(tokenJsonString);
+                    var uploadTestDetailsDtoString = await response.Content.ReadAsStringAsync();
+                    var uploadTestDetailsDto = JsonConvert.DeserializeObject<UploadTestDetailsDto>(uploadTestDetailsDtoString);
                      return uploadTestDetailsDto.id;
                 }
 
@@ -375,8 +375,8 @@ namespace Spruce.BusinessLayer.WebsiteApi
             if (response.IsSuccessStatusCode)
             {
                 var testDetailsDtoString = await response.Content.ReadAsStringAsync();
-                var uploadTestDetailsDto = JsonConvert.DeserializeObject<TestDetailsDto>(testDetailsDtoString);
-                return DtoToBusinessObjectMapper.convertTestDetailsDtoToTestDetails(uploadTestDetailsDto);
+                var testDetailsDto = JsonConvert.DeserializeObject<TestDetailsDto>(testDetailsDtoString);
+                return DtoToBusinessObjectMapper.convertTestDetailsDtoToTestDetails(testDetailsDto);
             }
 
             var error = await response.Content.ReadAsStringAsync();
