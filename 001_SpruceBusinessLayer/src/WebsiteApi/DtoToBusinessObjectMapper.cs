@@ -22,45 +22,45 @@ namespace Spruce.BusinessLayer.WebsiteApi
         /// </summary>
         public static OperatorProfile convertDtoToOperatorProfile(ProfileDto profile)
         {
-            OperatorProfile o = new OperatorProfile();
-            o.FirstName = profile.firstName;
-            o.LastName = profile.lastName;
-            o.Email = profile.email;
-            o.SignatureBase64 = profile.signatureBase64;
+            OperatorProfile operatorProfile = new OperatorProfile();
+            operatorProfile.FirstName = profile.firstName;
+            operatorProfile.LastName = profile.lastName;
+            operatorProfile.Email = profile.email;
+            operatorProfile.SignatureBase64 = profile.signatureBase64;
             if (profile.contactInfo != null)
             {
-                o.Fax = profile.contactInfo.fax;
-                o.Phone = profile.contactInfo.phone;
+                operatorProfile.Fax = profile.contactInfo.fax;
+                operatorProfile.Phone = profile.contactInfo.phone;
                 if (profile.contactInfo.address != null)
                 {
-                    o.State = profile.contactInfo.address.state;
-                    o.PostalCode = profile.contactInfo.address.postalCode;
-                    o.Country = profile.contactInfo.address.country;
-                    o.County = profile.contactInfo.address.county;
-                    o.City = profile.contactInfo.address.city;
-                    o.Address1 = profile.contactInfo.address.address1;
-                    o.Address2 = profile.contactInfo.address.address2;
+                    operatorProfile.State = profile.contactInfo.address.state;
+                    operatorProfile.PostalCode = profile.contactInfo.address.postalCode;
+                    operatorProfile.Country = profile.contactInfo.address.country;
+                    operatorProfile.County = profile.contactInfo.address.county;
+                    operatorProfile.City = profile.contactInfo.address.city;
+                    operatorProfile.Address1 = profile.contactInfo.address.address1;
+                    operatorProfile.Address2 = profile.contactInfo.address.address2;
                 }
             }
             if (profile.licenseInfo != null)
             {
-                o.LicenseNumber1 = profile.licenseInfo.license1;
-                o.LicenseNumber2 = profile.licenseInfo.license2;
-                o.LicenseNumber3 = profile.licenseInfo.license3;
-                o.LicenseNumber4 = profile.licenseInfo.license4;
-                o.LicenseNumber5 = profile.licenseInfo.license5;
-                o.StateCertification = profile.licenseInfo.stateCertification;
+                operatorProfile.LicenseNumber1 = profile.licenseInfo.license1;
+                operatorProfile.LicenseNumber2 = profile.licenseInfo.license2;
+                operatorProfile.LicenseNumber3 = profile.licenseInfo.license3;
+                operatorProfile.LicenseNumber4 = profile.licenseInfo.license4;
+                operatorProfile.LicenseNumber5 = profile.licenseInfo.license5;
+                operatorProfile.StateCertification = profile.licenseInfo.stateCertification;
             }
             if (profile.company != null)
             {
-                o.CompanyId = profile.company.id;
-                o.CompanyName = profile.company.name;
+                operatorProfile.CompanyId = profile.company.id;
+                operatorProfile.CompanyName = profile.company.name;
             }
-            o.UnitOfMeasure = (profile.unitOfMeasure != null && profile.unitOfMeasure.Equals(
+            operatorProfile.UnitOfMeasure = (profile.unitOfMeasure != null && profile.unitOfMeasure.Equals(
                 UnitsOfMeasure.Metric.ToString())) ? UnitsOfMeasure.Metric : UnitsOfMeasure.Imperial;
-            o.TimeZoneId = profile.timeZoneId;
-            o.ResetChanges();
-            return o;
+            operatorProfile.TimeZoneId = profile.timeZoneId;
+            operatorProfile.ResetChanges();
+            return operatorProfile;
         }
 
         /// <summary>
