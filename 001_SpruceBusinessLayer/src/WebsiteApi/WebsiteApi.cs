@@ -332,8 +332,7 @@ namespace Spruce.BusinessLayer.WebsiteApi
             {
                 NullValueHandling = NullValueHandling.Ignore
             });
-            var jsonContent = new StringContent(json, Encoding.UTF8, "application/json");
-            return jsonContent;
+            return new StringContent(json, Encoding.UTF8, "application/json");
         }
 
         public bool IsLoggedIn()
