@@ -293,7 +293,7 @@ namespace Spruce.BusinessLayer.WebsiteApi
                 }
                 testDetails.QCDeviceModel = qcDto.deviceModel;
                 testDetails.QCSerialNumber = qcDto.serialNumber;
-                testDetails.QCMeasureUnits = qcDto.unitOfMeasure.ToString().Equals(
+                testDetails.QCMeasureUnits = qcDto.unitOfMeasure.Equals(
                     UnitsOfMeasure.Imperial.ToString()) ? UnitsOfMeasure.Imperial : UnitsOfMeasure.Metric;
                 var units = testDetails.QCMeasureUnits;
                 testDetails.QCAverageRadon = qcDto.averageRadon == null ? null : 

@@ -197,7 +197,7 @@ namespace Spruce.BusinessLayer.WebsiteApi
     {
       get
       {
-        return roles?.FirstOrDefault() ?? null;
+        return roles?.FirstOrDefault();
       }
       set { }
     }
@@ -206,7 +206,7 @@ namespace Spruce.BusinessLayer.WebsiteApi
     {
       get
       {
-        return company?.id ?? null;
+        return company?.id;
       }
       set { }
     }
