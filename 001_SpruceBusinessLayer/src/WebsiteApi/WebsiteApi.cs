@@ -244,8 +244,8 @@ namespace Spruce.BusinessLayer.WebsiteApi
             if (response.IsSuccessStatusCode)
             {
                 var layoutsData = await response.Content.ReadAsStringAsync();
-                var list = JsonConvert.DeserializeObject<string[]>(layoutsData);
-                return list.Select(x=> new ReportTemplate(x,x)).ToArray();
+                var layouts = JsonConvert.DeserializeObject<string[]>(layoutsData);
+                return layouts.Select(x=> new ReportTemplate(x,x)).ToArray();
             }
 
             var error = await response.Content.ReadAsStringAsync();
@@ -314,8 +314,8 @@ namespace Spruce.BusinessLayer.WebsiteApi
 
             if (response.IsSuccessStatusCode)
             {
-                var objRepr = await response.Content.ReadAsStringAsync();
-                return DtoToBusinessObjectMapper.convertTestDetailsDtoToTestDetails(JsonConvert.DeserializeObject<TestDetailsDto>(objRepr));
+                var testDetailsDtoString = await response.Content.ReadAsStringAsync();
+                return DtoToBusinessObjectMapper.convertTestDetailsDtoToTestDetails(JsonConvert.DeserializeObject<TestDetailsDto>(testDetailsDtoString));
             }
             if (response.StatusCode == HttpStatusCode.NotFound)
             {
