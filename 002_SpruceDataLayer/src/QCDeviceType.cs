@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using System.Data.SqlClient;
 namespace Spruce.DataLayer
 {
     [TypeConverter(typeof(EnumDescriptionTypeConverter))]

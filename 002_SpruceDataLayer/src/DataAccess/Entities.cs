@@ -1,6 +1,5 @@
 using System.Configuration;
 using System.Data.Entity;
-using Spruce.DataLayer.Migrations;
 
 namespace Spruce.DataLayer.DataAccess
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data.Entity;
 using System.Linq;
-using System.Reflection;
 
 namespace Spruce.DataLayer.Repositories
 {
