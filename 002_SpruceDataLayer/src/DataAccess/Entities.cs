@@ -24,8 +24,7 @@ namespace Spruce.DataLayer.DataAccess
         {
 
           
-            var migrateDatabaseToLatestVersion = new MigrateDatabaseToLatestVersion<Entities, Spruce.DataLayer.Migrations.Configuration>();
-            Database.SetInitializer(migrateDatabaseToLatestVersion);
+            Database.SetInitializer(new MigrateDatabaseToLatestVersion<Entities, Spruce.DataLayer.Migrations.Configuration>());
         }
 
         public DbSet<Model.TestResultEntity> TestResults { get; set; }
