@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GarvoNix.Model.Device;
 using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Interfaces;
-using Spruce.BusinessLayer.Model.Device;
 using Spruce.DataLayer;
 
 namespace Spruce.Mocks

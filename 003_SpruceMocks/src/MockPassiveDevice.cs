@@ -1,4 +1,3 @@
-using GarvoNix.Model.Device;
 using System;
 using System.IO;
 using System.Threading;

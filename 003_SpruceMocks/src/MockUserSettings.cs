@@ -3,7 +3,6 @@
  * setting a plain settable property left at its default. Reads and writes of the session token are
  * traced to debug output.
  */
-using System.Linq;
 using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Interfaces;
 using Spruce.BusinessLayer.Model.Session;

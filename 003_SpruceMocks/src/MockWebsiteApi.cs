@@ -1,4 +1,3 @@
-using Newtonsoft.Json;
 using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Interfaces;
 using Spruce.BusinessLayer.Model.Profile;
