@@ -92,7 +92,7 @@ namespace Spruce.Mocks
             public void Delete(DeviceEntity entity)
             {
                 var res = All
-                    .Where(x => x.DeviceType == (DeviceType)entity.DeviceType && x.Serial == entity.Serial)
+                    .Where(x => x.DeviceType == entity.DeviceType && x.Serial == entity.Serial)
                     .FirstOrDefault();
                 if(res == null)
                 {
@@ -127,7 +127,7 @@ namespace Spruce.Mocks
             public void Insert(DeviceEntity entity)
             {
                 var res = All
-                    .Where(x => x.DeviceType == (DeviceType)entity.DeviceType && x.Serial == entity.Serial)
+                    .Where(x => x.DeviceType == entity.DeviceType && x.Serial == entity.Serial)
                     .FirstOrDefault();
                 // A second device with the same type and serial is refused with
                 // BusinessAssertionException, so the list holds at most one entry per pair.
@@ -145,7 +145,7 @@ namespace Spruce.Mocks
             public void Update(DeviceEntity entity)
             {
                 var res = All
-                    .Where(x => x.DeviceType == (DeviceType)entity.DeviceType && x.Serial == entity.Serial)
+                    .Where(x => x.DeviceType == entity.DeviceType && x.Serial == entity.Serial)
                     .FirstOrDefault();
 
                 if (res == null)
