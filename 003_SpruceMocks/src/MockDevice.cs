@@ -101,8 +101,7 @@ namespace Spruce.Mocks
 
         private static int GetRandom(int min, int max)
         {
-            var r1 = new Random(System.DateTime.Now.Millisecond);
-            return r1.Next(min, max);
+            return new Random(System.DateTime.Now.Millisecond).Next(min, max);
         }
     }
 }

@@ -14,8 +14,7 @@ namespace Spruce.Mocks
         /// <param name="message" />
         public void Log(LogLevel level, Subsystem subsystem, string message)
         {
-            string slevel = level.ToString();
-            Debug.WriteLine($"{DateTimeOffset.Now:s} {slevel} {subsystem} {message}");
+            Debug.WriteLine($"{DateTimeOffset.Now:s} {level} {subsystem} {message}");
         }
 
         /// <summary>

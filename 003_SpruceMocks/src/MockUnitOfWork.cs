@@ -202,8 +202,7 @@ namespace Spruce.Mocks
 			/// <param name="id">The id of entity to be returned.</param>
 			public TestResultEntity FindById(long id)
 			{
-				var res = data.Where(x => x.Id == id).FirstOrDefault();
-				return res;
+				return data.Where(x => x.Id == id).FirstOrDefault();
 			}
 
 			/// <summary>

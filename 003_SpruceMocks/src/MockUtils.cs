@@ -19,7 +19,7 @@ namespace Spruce.Mocks
         /// </summary>
         public static TestDetails GenerateDummyDetails(TestId id)
         {
-            var details = new TestDetails()
+            return new TestDetails()
             {
                 Uid = id.Uid,
                 Address1 = "16 Radon Dr.",
@@ -38,7 +38,6 @@ namespace Spruce.Mocks
                 PostalCode = "43123",
                 State = "NY"
             };
-            return details;
         }
 
         public static DeviceReadings GenerateDummyReadings(TestId id, int counter)
@@ -138,8 +137,7 @@ namespace Spruce.Mocks
 
 
             // The builder's result is returned as is; nothing here checks it.
-            var result = builder.ToReadings();
-            return result;
+            return builder.ToReadings();
         }
 
         public static TestDetails GenerateDummyDetailsWithReadings(TestId id)
