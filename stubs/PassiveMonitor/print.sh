@@ -4,7 +4,7 @@
 # and this command prints a printout file to the other end, a line at a time as the monitor does.
 #
 # Usage: print.sh PRINTOUT MONITOR_END [SECONDS_PER_LINE]
-#   PRINTOUT          a monitor's printout, e.g. 003_SpruceMocks/src/Resources/crCapture20180515_RS300.txt
+#   PRINTOUT          a monitor's printout, e.g. Spruce.Mocks/src/Resources/crCapture20180515_RS300.txt
 #   MONITOR_END       the monitor's end of the pty pair
 #   SECONDS_PER_LINE  pause after each line (default 0.05)
 set -eu
