@@ -1,7 +1,6 @@
 using System;
 using Spruce.DataLayer;
 using Spruce.BusinessLayer.Interfaces;
-using Spruce.BusinessLayer;
 using Spruce.Parser.BelnodorRS2;
 
 namespace Spruce.Parser

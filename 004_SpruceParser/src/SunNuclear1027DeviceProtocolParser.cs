@@ -1,6 +1,4 @@
-using System;
 using System.IO;
-using System.Linq;
 using System.Diagnostics;
 using System.Globalization;
 using Antlr4.Runtime;

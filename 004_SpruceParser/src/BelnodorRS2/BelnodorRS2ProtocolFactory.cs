@@ -1,13 +1,8 @@
-using BinarySerialization;
 using Spruce.BusinessLayer;
-using Spruce.BusinessLayer.Extensions;
 using Spruce.BusinessLayer.Interfaces;
 using System;
 using System.IO;
-using System.Linq;
 
-using Spruce.Parser.BelnodorRS2.Crc;
-using IDeviceProtocolParser = Spruce.BusinessLayer.Interfaces.IDeviceProtocolParser;
 using AutoMapper;
 
 
