@@ -74,8 +74,7 @@ namespace Spruce.Parser.BelnodorRS2
         public byte[] GetTestResultRequest(ushort testSerial, ulong timeTimestamp)
         {
             return RequestBuilder<GetTestResultRequest>.create(() => {
-                GetTestResultRequest ret = new GetTestResultRequest { TestId = new TestId {TestSerial = testSerial, TestTimestamp = timeTimestamp } };
-                return ret;
+                return new GetTestResultRequest { TestId = new TestId {TestSerial = testSerial, TestTimestamp = timeTimestamp } };
             });
         }
 
@@ -89,8 +88,7 @@ namespace Spruce.Parser.BelnodorRS2
         public byte[] DeleteTestResult(ushort testSerial, ulong timeTimestamp)
         {
             return RequestBuilder<DeleteTestRequest>.create(() => {
-                DeleteTestRequest ret = new DeleteTestRequest {TestId = new TestId {TestSerial = testSerial, TestTimestamp = timeTimestamp } };
-                return ret;
+                return new DeleteTestRequest {TestId = new TestId {TestSerial = testSerial, TestTimestamp = timeTimestamp } };
             });
         }
 
