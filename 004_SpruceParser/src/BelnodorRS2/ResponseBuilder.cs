@@ -43,7 +43,7 @@ namespace Spruce.Parser.BelnodorRS2
 
             byte[] pakedType = new byte[1];
             int read = stream.Read(pakedType, 0, 1);
-            byte IS_NAK = 0xF1;
+            byte IS_NAK = (byte)PacketType.CommandNakResponse;
             if (read == 1 && pakedType[0] == IS_NAK)
             {
                 CommandNakResponse nak = ResponseBuilder<CommandNakResponse>.create(stream);
