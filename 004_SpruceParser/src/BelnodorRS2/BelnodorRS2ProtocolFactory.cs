@@ -71,10 +71,10 @@ namespace Spruce.Parser.BelnodorRS2
 
         }
 
-        public byte[] GetTestResultRequest(ushort testSerial, ulong timeTimestamp)
+        public byte[] GetTestResultRequest(ushort testSerial, ulong testTimestamp)
         {
             return RequestBuilder<GetTestResultRequest>.create(() => {
-                return new GetTestResultRequest { TestId = new TestId {TestSerial = testSerial, TestTimestamp = timeTimestamp } };
+                return new GetTestResultRequest { TestId = new TestId {TestSerial = testSerial, TestTimestamp = testTimestamp } };
             });
         }
 
@@ -85,10 +85,10 @@ namespace Spruce.Parser.BelnodorRS2
             });
         }
 
-        public byte[] DeleteTestResult(ushort testSerial, ulong timeTimestamp)
+        public byte[] DeleteTestResult(ushort testSerial, ulong testTimestamp)
         {
             return RequestBuilder<DeleteTestRequest>.create(() => {
-                return new DeleteTestRequest {TestId = new TestId {TestSerial = testSerial, TestTimestamp = timeTimestamp } };
+                return new DeleteTestRequest {TestId = new TestId {TestSerial = testSerial, TestTimestamp = testTimestamp } };
             });
         }
 

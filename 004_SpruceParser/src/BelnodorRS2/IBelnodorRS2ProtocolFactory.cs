@@ -22,9 +22,9 @@ namespace Spruce.Parser.BelnodorRS2
         /// A test is addressed by its serial plus its timestamp, the same pair that TestId holds;
         /// DeleteTestResult uses that pair too.
         /// </summary>
-        byte[] GetTestResultRequest(ushort testSerial, ulong timeTimestamp);
+        byte[] GetTestResultRequest(ushort testSerial, ulong testTimestamp);
         byte[] SetClockRequest(long timestampSec);
-        byte[] DeleteTestResult(ushort testSerial, ulong timeTimestamp);
+        byte[] DeleteTestResult(ushort testSerial, ulong testTimestamp);
         ConnectResponse ParseConnectResponse(Stream repsonse);
         StatusResponse ParseStatusResponse(Stream repsonse);
         TestStartedResponse ParseStartedResponse(Stream repsonse);
