@@ -51,7 +51,7 @@ namespace Spruce.Parser
                     RadonUnit.PicoCuriesPerLiter : RadonUnit.BqM3);
                  
 
-            var int_val = int.Parse(result.report().timeInterval().NUMBER().GetText());
+            var intervalHours = int.Parse(result.report().timeInterval().NUMBER().GetText());
 
             int offset = 1;
 
@@ -66,7 +66,7 @@ namespace Spruce.Parser
                 builder.AddReading(offset, temperatureFault, intervalFault, false,
                     new RadonLevel(double.Parse(cell.Measure.Text, CultureInfo.InvariantCulture), unit));
 
-                offset += int_val;
+                offset += intervalHours;
             }
 
             var totals = result.report().reporttotals();
