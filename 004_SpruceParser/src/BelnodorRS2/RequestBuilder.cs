@@ -27,7 +27,7 @@ namespace Spruce.Parser.BelnodorRS2
             _logger.Trace(Subsystem.DeviceCommunications, $"JSON request: {request.ToJsonNs()}");
             var s = new MemoryStream();
             _serializer.Serialize(s, request);
-            var data = s.ToArray().ToArray();
+            var data = s.ToArray();
             _logger.Trace(Subsystem.DeviceCommunications, $"BYTE request: {String.Join(" ", data.Select(d => $"0x{d:X}"))}");
             return data;
         }
@@ -41,7 +41,7 @@ namespace Spruce.Parser.BelnodorRS2
             _logger.Trace(Subsystem.DeviceCommunications, $"JSON request: {request.ToJsonNs()}");
             var s = new MemoryStream();
             _serializer.Serialize(s, request);
-            var data = s.ToArray().ToArray();
+            var data = s.ToArray();
             _logger.Trace(Subsystem.DeviceCommunications, $"BYTE request: {String.Join(" ", data.Select(d => $"0x{d:X}"))}");
             return data;
         }
