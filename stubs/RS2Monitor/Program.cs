@@ -2,7 +2,7 @@
  * Stand-in for an RS2-family radon monitor on a serial port, for running and testing the program on
  * a machine that has none. socat makes a pty pair; the program opens one end as its serial port and
  * this program opens the other. It answers every request that RS2ComActiveDevice sends (the binary
- * protocol of 004_SpruceParser/src/BelnodorRS2) with packets built by Spruce.Parser's own classes:
+ * protocol of Spruce.Parser/src/BelnodorRS2) with packets built by Spruce.Parser's own classes:
  *   connect      its serial, model, QC counter, clock and running test, with status Pending
  *   auth         Pending the first time after a connect, then Accepted; Denied when the CRC is not
  *                the one of the connect answer's timestamp
