@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GalaSoft.MvvmLight.Command;
 using Spruce.BusinessLayer;
-using Spruce.BusinessLayer.Interfaces;
 using Spruce.DataLayer;
 
 namespace GarvoNix.Core

@@ -1,8 +1,5 @@
-using System;
 using System.Collections.Generic;
-using Newtonsoft.Json;
 using Spruce.BusinessLayer;
-using Spruce.BusinessLayer.Interfaces;
 using Spruce.DataLayer;
 
 namespace GarvoNix.Core

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Spruce.BusinessLayer;
@@ -17,7 +16,6 @@ using Spruce.Parser.BelnodorRS2;
 using GarvoNix.Core.Device;
 using GarvoNix.Core.Interfaces;
 using GarvoNix.Core.Properties;
-using DeviceType = Spruce.DataLayer.DeviceType;
 using TestId = Spruce.Parser.BelnodorRS2.TestId;
 using Mapping = Spruce.Parser.BelnodorRS2.Mapping;
 

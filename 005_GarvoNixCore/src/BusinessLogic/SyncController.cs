@@ -1,14 +1,11 @@
-using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using CommonServiceLocator;
 using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Interfaces;
 using Spruce.BusinessLayer.Model.Exceptions;
 using Spruce.DataLayer;
-using GarvoNix.BusinessLayer;
 using GarvoNix.BusinessLayer.Interfaces;
 using GarvoNix.Core.Interfaces;
-using GarvoNix.Core.Properties;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -11,7 +11,6 @@ using Spruce.BusinessLayer.Model.Exceptions;
 using Spruce.Mocks;
 using Spruce.Parser;
 using GarvoNix.Model.Device;
-using DeviceType = Spruce.DataLayer.DeviceType;
 
 namespace GarvoNix.Core.BusinessLogic
 {

@@ -5,17 +5,13 @@ namespace GarvoNix.Core.Device
     using System.Diagnostics;
     using System.IO.Ports;
     using System.Linq;
-    using System.Runtime.CompilerServices;
 
     using Spruce.BusinessLayer;
-    using Spruce.BusinessLayer.Exceptions;
     using Spruce.BusinessLayer.Interfaces;
     using Spruce.BusinessLayer.Model.Device;
-    using Spruce.BusinessLayer.Model.Exceptions;
     using Spruce.DataLayer;
     using Spruce.Mocks;
     using Spruce.Parser.BelnodorRS2;
-    using Spruce.USB;
 
     using GarvoNix.Core.BusinessLogic;
     using GarvoNix.Core.Interfaces;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
 using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Interfaces;
-using Spruce.BusinessLayer.Model.Device;
 using Spruce.DataLayer;
 using GarvoNix.Core.Interfaces;
 using GarvoNix.Core.Properties;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using Spruce.BusinessLayer.Extensions;
 
 namespace GarvoNix.Core.Storage
 {
