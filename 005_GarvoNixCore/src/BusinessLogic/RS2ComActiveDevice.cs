@@ -180,7 +180,7 @@ namespace GarvoNix.Core.BusinessLogic
 
         private IDevice GetDevicInfo(ConnectResponse connectResponse, StatusResponse status)
         {
-            var deviceType = new Mapping.DeviceModelToDeviceTypeConverter().Convert((int) connectResponse.Model, DeviceType.RS2, null);
+            var deviceType = new Mapping.DeviceModelToDeviceTypeConverter().Convert(connectResponse.Model, DeviceType.RS2, null);
             var id = new DeviceId(deviceType, connectResponse.Serial.ToString());
             var utcDateTime = DateTimeOffset.FromUnixTimeSeconds((long) connectResponse.Timestamp);
             string testId = null;

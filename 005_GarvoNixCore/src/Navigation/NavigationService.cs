@@ -233,7 +233,7 @@ namespace GarvoNix.Core.Navigation
         case "DeviceDetails":
           var deviceDetailsId = param as DeviceId;
           vm = MakeDeviceDetailsViewModel(deviceDetailsId);
-          ShowViewModel(vm as DeviceDetailsViewModel, param);
+          ShowViewModel(vm, param);
           Debug.WriteLine($"Navigate to Device Details {(vm as DeviceDetailsViewModel)?.Id}");
           break;
         case "DeviceList":
@@ -256,7 +256,7 @@ namespace GarvoNix.Core.Navigation
         case "EditTestDetails":
           var testDetailsParam = param as EditTestDetailsNavigationInfo;
           vm = MakeEditTestDetailsViewModel(testDetailsParam);
-          ShowViewModel(vm as EditTestDetailsViewModel);
+          ShowViewModel(vm);
           Debug.WriteLine($"Navigate to Test Details {(vm as EditTestDetailsViewModel)?.Id}");
           break;
         case "CompletedTests":
