@@ -31,9 +31,8 @@ namespace GarvoNix.Core.BusinessLogic
 
         public bool CanSync(TestDetails testDetails)
         {
-            var canSync = testDetails.Id.Device.Type.IsRS2() || 
+            return testDetails.Id.Device.Type.IsRS2() || 
                 (testDetails.HasTestResults && !testDetails.IsSynchronized);
-            return canSync;
         }
 
         public async Task<SyncResult> SendHaveAlreadyTriedToSendTests()
@@ -269,8 +268,7 @@ namespace GarvoNix.Core.BusinessLogic
             
             try
             {
-                var taskList = tasks.ToArray();
-                await Task.WhenAll(taskList);
+                await Task.WhenAll(tasks.ToArray());
             }
             catch (Exception)
             {

@@ -50,9 +50,7 @@ namespace GarvoNix.Core.BusinessLogic
 
             try
             {
-                var mockModeString = _settings.Mocks;
-
-                if (mockModeString.Contains(id.Device.Type.ToString()))
+                if (_settings.Mocks.Contains(id.Device.Type.ToString()))
                 {
                     // Autotests mode, Manual testers uses mocks from the Tester menu
                     passiveDevice = new MockPassiveDevice(id.Device.Type);
@@ -341,10 +339,9 @@ namespace GarvoNix.Core.BusinessLogic
         {
             var device = _devicesControler.EnsureConnected(id.Device);
 
-            var mockModeString = _settings.Mocks;
             IActiveDeviceController activeDevice;
 
-            if (mockModeString.Contains(id.Device.Type.ToString()))
+            if (_settings.Mocks.Contains(id.Device.Type.ToString()))
             {
                 // Autotests mode, Manual testers uses mocks from the Tester menu
                 activeDevice = new MockActiveDevice(device, true, MockUtils.GetResultsMock(DeviceType.RS2)) { ActiveTest = (device as IActiveDeviceController)?.ActiveTest };
@@ -389,8 +386,7 @@ namespace GarvoNix.Core.BusinessLogic
             #endregion
 
             var testDetails = activeDevice.ActiveTest;
-            var delay = readings?.Delay ?? 0;    
-            testDetails.Delay = delay;
+            testDetails.Delay = readings?.Delay ?? 0;
             testDetails.Start = readings?.TestStart;
             testDetails.End = readings?.TestEnd;
             if (testDetails.Start!=null && testDetails.End!=null)

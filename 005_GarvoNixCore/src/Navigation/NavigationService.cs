@@ -368,7 +368,7 @@ namespace GarvoNix.Core.Navigation
         }
       }
 
-      var vm = EditTestDetailsViewModel.Create(
+      return EditTestDetailsViewModel.Create(
         this,
         _testController,
         _fileSelector,
@@ -379,8 +379,6 @@ namespace GarvoNix.Core.Navigation
         _serialController,
         _devicesController,
         _syncController);
-
-      return vm;
     }
 
     private string GetCurrentDeviceViewName()
@@ -419,12 +417,10 @@ namespace GarvoNix.Core.Navigation
 
     private DeviceDetailsViewModel MakeDeviceDetailsViewModel(DeviceId displayedDevice)
     {
-      var vm = displayedDevice == null
+      return displayedDevice == null
         ? null
         : new DeviceDetailsViewModel(displayedDevice, _devicesController, this, _testController,
           _syncController, _dialogService, _userSettings);
-
-      return vm;
     }
 
     private UserAgreementViewModel MakeUserAgreementViewModel(Action finishLogin, string eulaUrl)
