@@ -536,19 +536,19 @@ namespace GarvoNix.Core.BusinessLogic
 
         }
         #region Private 
-        private ushort GetSerialFromTestId(string s)
+        private ushort GetSerialFromTestId(string testId)
         {
-            var ss = s.Split('-');
-            ushort a = 0;
-            ushort.TryParse(ss[0], out a);
-            return a;
+            var parts = testId.Split('-');
+            ushort serial = 0;
+            ushort.TryParse(parts[0], out serial);
+            return serial;
         }
-        private ulong GetTimestampFromTestId(string s)
+        private ulong GetTimestampFromTestId(string testId)
         {
-            var ss = s.Split('-');
-            ulong a = 0;
-            ulong.TryParse(ss[1], out a);
-            return a;
+            var parts = testId.Split('-');
+            ulong timestamp = 0;
+            ulong.TryParse(parts[1], out timestamp);
+            return timestamp;
         }
 
         #endregion
