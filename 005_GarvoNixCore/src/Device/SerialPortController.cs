@@ -14,7 +14,7 @@ namespace GarvoNix.Core.Device
     public class SerialPortController : ISerialPortController
     {
         private static readonly ManagementEventWatcher _usbAddWatcher;
-        private static readonly ManagementEventWatcher _usbRemoveAddWatcher;
+        private static readonly ManagementEventWatcher _usbRemoveWatcher;
         private readonly ILogger _logger;
         private System.Windows.Threading.DispatcherTimer _timer;
         private ICommonAppSettings _commonAppSettings;
@@ -113,17 +113,17 @@ namespace GarvoNix.Core.Device
                 _logger.Trace(Subsystem.PeripheralDevice, $@"PnP devicdId:{pnpDevId}  DeviceGuid: {deviceGuid}");
 
                 this.RetrievePortDescription(o);
-                bool isARUSBDevice = USBProductChecker.IsBelnoDor2UsbDevice(pnpDevId, deviceGuid);
-                _logger.Trace(Subsystem.PeripheralDevice, $"Usb checker return {isARUSBDevice}");
+                bool isBelnoDorUsbDevice = USBProductChecker.IsBelnoDor2UsbDevice(pnpDevId, deviceGuid);
+                _logger.Trace(Subsystem.PeripheralDevice, $"Usb checker return {isBelnoDorUsbDevice}");
                 if (!_commonAppSettings.IsBelnoDorDeviceDetectionEnabled) 
                 {
                     _logger.Trace(Subsystem.PeripheralDevice, "Belnodor device identification feature is disabled.");
-                    isARUSBDevice = true;
+                    isBelnoDorUsbDevice = true;
                 }
                 try
                 {
-                    OnPortConnected?.Invoke(this, new SerialPortControllerEventArgs(o, isARUSBDevice ? SerialPortType.BelnoDor : SerialPortType.COM));
-                    _logger.Log(LogLevel.Important, Subsystem.PeripheralDevice, $"The device has been added. Port: {o}. Belnodor Alpha device: {isARUSBDevice}");
+                    OnPortConnected?.Invoke(this, new SerialPortControllerEventArgs(o, isBelnoDorUsbDevice ? SerialPortType.BelnoDor : SerialPortType.COM));
+                    _logger.Log(LogLevel.Important, Subsystem.PeripheralDevice, $"The device has been added. Port: {o}. Belnodor Alpha device: {isBelnoDorUsbDevice}");
                 }
                 catch (Exception exc) { _logger.LogException(Subsystem.Logger, exc); }
             }
