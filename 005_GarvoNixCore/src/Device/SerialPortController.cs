@@ -64,13 +64,13 @@ namespace GarvoNix.Core.Device
             SerialPort res;
             if (_ports.TryGetValue(name, out res)) return res;
 
-            foreach (var o in ListPorts())
+            foreach (var portInfo in ListPorts())
             {
-                if (o.Name.Equals(name, StringComparison.InvariantCultureIgnoreCase))
+                if (portInfo.Name.Equals(name, StringComparison.InvariantCultureIgnoreCase))
                 {
                     var port = new SerialPort
                     {
-                        PortName = o.Name,
+                        PortName = portInfo.Name,
                         BaudRate = 115200,
                         DataBits = 8,
                         StopBits = StopBits.One,
@@ -93,26 +93,26 @@ namespace GarvoNix.Core.Device
             var _newList = SerialPort.GetPortNames();
             var _commonList = _currentList.Intersect(_newList).ToList();
 
-            foreach (var o in _currentList.Except(_commonList).ToList())
+            foreach (var portName in _currentList.Except(_commonList).ToList())
             {
                 try
                 {
-                    OnPortDisconnected?.Invoke(this, new SerialPortControllerEventArgs(o, SerialPortType.Unknown));
-                    _logger.Log(LogLevel.Important, Subsystem.PeripheralDevice, $"The device has been removed. Port: {o}.");
+                    OnPortDisconnected?.Invoke(this, new SerialPortControllerEventArgs(portName, SerialPortType.Unknown));
+                    _logger.Log(LogLevel.Important, Subsystem.PeripheralDevice, $"The device has been removed. Port: {portName}.");
                 }
                 catch (Exception exc) { _logger.LogException(Subsystem.Logger, exc); }
 
             }
 
-            foreach (var o in _newList.Except(_commonList).ToList())
+            foreach (var portName in _newList.Except(_commonList).ToList())
             {
-                _logger.Trace(Subsystem.PeripheralDevice, $@"Try to add com port: {o}");
+                _logger.Trace(Subsystem.PeripheralDevice, $@"Try to add com port: {portName}");
                 string deviceGuid;
-                var pnpDevId = GetPortPNPDeviceId(o, out deviceGuid);
+                var pnpDevId = GetPortPNPDeviceId(portName, out deviceGuid);
 
                 _logger.Trace(Subsystem.PeripheralDevice, $@"PnP devicdId:{pnpDevId}  DeviceGuid: {deviceGuid}");
 
-                this.RetrievePortDescription(o);
+                this.RetrievePortDescription(portName);
                 bool isBelnoDorUsbDevice = USBProductChecker.IsBelnoDor2UsbDevice(pnpDevId, deviceGuid);
                 _logger.Trace(Subsystem.PeripheralDevice, $"Usb checker return {isBelnoDorUsbDevice}");
                 if (!_commonAppSettings.IsBelnoDorDeviceDetectionEnabled) 
@@ -122,8 +122,8 @@ namespace GarvoNix.Core.Device
                 }
                 try
                 {
-                    OnPortConnected?.Invoke(this, new SerialPortControllerEventArgs(o, isBelnoDorUsbDevice ? SerialPortType.BelnoDor : SerialPortType.COM));
-                    _logger.Log(LogLevel.Important, Subsystem.PeripheralDevice, $"The device has been added. Port: {o}. Belnodor Alpha device: {isBelnoDorUsbDevice}");
+                    OnPortConnected?.Invoke(this, new SerialPortControllerEventArgs(portName, isBelnoDorUsbDevice ? SerialPortType.BelnoDor : SerialPortType.COM));
+                    _logger.Log(LogLevel.Important, Subsystem.PeripheralDevice, $"The device has been added. Port: {portName}. Belnodor Alpha device: {isBelnoDorUsbDevice}");
                 }
                 catch (Exception exc) { _logger.LogException(Subsystem.Logger, exc); }
             }
@@ -198,17 +198,17 @@ namespace GarvoNix.Core.Device
             {
                 using (var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity WHERE Caption like '%(COM%'"))
                 {
-                    var x = searcher.Get().Cast<ManagementBaseObject>().ToList();
-                    int countQual = x[0].Qualifiers.Count;
-                    int countProp = x[0].Properties.Count;
-                    int countSyst = x[0].SystemProperties.Count;
+                    var entries = searcher.Get().Cast<ManagementBaseObject>().ToList();
+                    int countQual = entries[0].Qualifiers.Count;
+                    int countProp = entries[0].Properties.Count;
+                    int countSyst = entries[0].SystemProperties.Count;
                     Console.WriteLine("qui");
-                    foreach (QualifierData q in x[0].Qualifiers)
+                    foreach (QualifierData q in entries[0].Qualifiers)
                     {
                         Console.WriteLine(q.Name);
                     }
                     Console.WriteLine("pro");
-                    foreach (PropertyData p in x[0].Properties)
+                    foreach (PropertyData p in entries[0].Properties)
                     {
                         Console.WriteLine(p.Name + " " + p.Value);
                         if (p.Value is string[])
@@ -221,7 +221,7 @@ namespace GarvoNix.Core.Device
                         }
                     }
                     Console.WriteLine("sys");
-                    foreach (PropertyData p in x[0].SystemProperties)
+                    foreach (PropertyData p in entries[0].SystemProperties)
                     {
                         Console.WriteLine(p.Name);
                     }
