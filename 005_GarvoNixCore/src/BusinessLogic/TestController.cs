@@ -85,11 +85,11 @@ namespace GarvoNix.Core.BusinessLogic
                 ms,
                 InitialDataTimeout,
                 DataReadTimeout,
-                i =>
+                downloadedBytes =>
                 {
-                    int progress = CalculateProgressFromBytes(i);
+                    int progress = CalculateProgressFromBytes(downloadedBytes);
 
-                    progressCallback(new DownloadDataProgress(progress, string.Format("Downloaded {0} bytes...", i)));
+                    progressCallback(new DownloadDataProgress(progress, string.Format("Downloaded {0} bytes...", downloadedBytes)));
                 });
 
             progressCallback(new DownloadDataProgress(DownloadCompleted,
@@ -362,10 +362,10 @@ namespace GarvoNix.Core.BusinessLogic
                 ms,
                 InitialDataTimeout,
                 DataReadTimeout,
-                i =>
+                downloadedBytes =>
                 {
-                    int progress = CalculateProgressFromBytes(i);
-                    progressCallback(new DownloadDataProgress(progress, string.Format("Downloaded {0} bytes...", i)));
+                    int progress = CalculateProgressFromBytes(downloadedBytes);
+                    progressCallback(new DownloadDataProgress(progress, string.Format("Downloaded {0} bytes...", downloadedBytes)));
                 });
             progressCallback(new DownloadDataProgress(DownloadCompleted, string.Format("Download completed, downloaded {0} bytes...", ms.Length)));
 

@@ -385,13 +385,13 @@ namespace GarvoNix.Core.Navigation
     {
       if (_currentDeviceView?.Param is DeviceId)
       {
-        var p = _currentDeviceView?.Param as DeviceId;
-        return p.Type.IsRS2() ? p.Serial : p.Type.GetModelName();
+        var deviceId = _currentDeviceView?.Param as DeviceId;
+        return deviceId.Type.IsRS2() ? deviceId.Serial : deviceId.Type.GetModelName();
       }
       else if (_currentDeviceView?.Param is TestId)
       {
-        var p = _currentDeviceView?.Param as TestId;
-        return p.Device.Type.IsRS2() ? p.Device.Serial : p.Device.Type.GetModelName();
+        var testId = _currentDeviceView?.Param as TestId;
+        return testId.Device.Type.IsRS2() ? testId.Device.Serial : testId.Device.Type.GetModelName();
       }
       else
       {
