@@ -247,9 +247,9 @@ namespace GarvoNix.Core.BusinessLogic
             if (!isHealty) return new SyncResult(false, 0, true);
 
             bool hasErrors = false;
-            var onlyRS2Tests = _storage.FindWaitingSynchronization();
-            if (onlyHaveAlreadyTriedToSync) onlyRS2Tests = onlyRS2Tests.Where(t => t.Device.Type.IsRS2());
-            foreach (TestId tid in onlyRS2Tests)
+            var waitingTests = _storage.FindWaitingSynchronization();
+            if (onlyHaveAlreadyTriedToSync) waitingTests = waitingTests.Where(t => t.Device.Type.IsRS2());
+            foreach (TestId tid in waitingTests)
             {
                 var syncTask = new Task<TestDetails>((x) => {
                     try
