@@ -79,8 +79,7 @@ namespace GarvoNix.Core.BusinessLogic
                 serverTestDetails = await _webApi.SearchByDeviceAndTestId(testDetails.DeviceId, testDetails.DeviceTestId);
                 if (serverTestDetails == null)
                 {
-                    var extId = await _webApi.UploadTestDetails(testDetails);
-                    testDetails.ExtId = extId;
+                    testDetails.ExtId = await _webApi.UploadTestDetails(testDetails);
                     serverTestDetails = testDetails;
                 }
             }
@@ -207,8 +206,7 @@ namespace GarvoNix.Core.BusinessLogic
             
             if (testDetails.ExtId == null)
             {
-                var extId = await _webApi.UploadTestDetails(testDetails);
-                testDetails.ExtId = extId;
+                testDetails.ExtId = await _webApi.UploadTestDetails(testDetails);
                 if (!testDetails.Id.Device.IsActive)
                 {
                     _storage.SaveDetails(testDetails.DeviceId, testDetails);
