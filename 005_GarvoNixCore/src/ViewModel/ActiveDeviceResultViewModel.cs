@@ -1,4 +1,3 @@
-using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Interfaces;
 using GarvoNix.Core.Interfaces;
 using IDialogService = GalaSoft.MvvmLight.Views.IDialogService;

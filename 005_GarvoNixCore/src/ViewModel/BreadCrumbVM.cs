@@ -1,6 +1,5 @@
 using Spruce.BusinessLayer.Interfaces;
 using System.Windows.Input;
-using GalaSoft.MvvmLight.Ioc;
 
 namespace GarvoNix.Core.ViewModel
 {

@@ -1,4 +1,3 @@
-using GalaSoft.MvvmLight;
 using Spruce.BusinessLayer.Interfaces;
 using System;
 using System.Collections.ObjectModel;

@@ -1,7 +1,4 @@
 using System.Diagnostics;
-using System.Windows;
-using System.Windows.Controls;
-using GalaSoft.MvvmLight;
 using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Interfaces;
 

@@ -1,9 +1,6 @@
-using System;
 using System.Diagnostics;
 using System.Threading;
 using System.Windows.Input;
-using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Ioc;
 using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Interfaces;
 using GarvoNix.Core.ViewModel.Utils;

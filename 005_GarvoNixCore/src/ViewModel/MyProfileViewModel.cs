@@ -1,17 +1,12 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Runtime.CompilerServices;
-using System.Windows;
 using System.Windows.Input;
 using AutoMapper;
-using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Views;
-using MvvmValidation;
 using Spruce.BusinessLayer.Interfaces;
 using Spruce.BusinessLayer.Model.Profile;
-using Spruce.BusinessLayer.Utils;
 using Spruce.BusinessLayer.WebsiteApi;
 using GarvoNix.Core.Messages;
 using GarvoNix.Core.Properties;
@@ -19,10 +14,7 @@ using GarvoNix.Core.ViewModel.Utils;
 using Image = System.Drawing.Image;
 using System;
 using System.Linq;
-using System.Windows.Controls;
-using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using ValidationResult = MvvmValidation.ValidationResult;
 using INavigationService = Spruce.BusinessLayer.Interfaces.INavigationService;
 
 namespace GarvoNix.Core.ViewModel

@@ -7,13 +7,9 @@
  * signed-in flag. Waiting counts are re-read from the sync controller on every binding read, so
  * refreshing only needs change notifications.
  */
-using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
-using MvvmValidation;
 using Spruce.BusinessLayer.Interfaces;
 using GarvoNix.Core.Interfaces;
-using GarvoNix.Core.Navigation;
 using GarvoNix.Core.Properties;
 using GarvoNix.Core.ViewModel.Messages;
 using System;

@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using GalaSoft.MvvmLight;
 
 namespace GarvoNix.Core.ViewModel
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
-using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using Spruce.BusinessLayer;
 using Spruce.BusinessLayer.Interfaces;

@@ -1,11 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Views;
-using Spruce.BusinessLayer;
-using Spruce.BusinessLayer.Extensions;
 using GarvoNix.Core.Properties;
-using GarvoNix.Core.ViewModel.Messages;
 
 namespace GarvoNix.Core.ViewModel.Utils
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using CommonServiceLocator;
-using NodaTime;
 using NodaTime.TimeZones;
 using Spruce.BusinessLayer.Interfaces;
 

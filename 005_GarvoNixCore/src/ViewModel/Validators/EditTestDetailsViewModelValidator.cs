@@ -1,6 +1,4 @@
 using MvvmValidation;
-using NodaTime;
-using Spruce.BusinessLayer.Interfaces;
 using GarvoNix.Core.Validation;
 
 namespace GarvoNix.Core.ViewModel.Validators
