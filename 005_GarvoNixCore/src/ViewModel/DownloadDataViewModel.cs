@@ -335,8 +335,7 @@ namespace GarvoNix.Core.ViewModel
                     catch (WrongDeviceTypeException wrongDeviceType)
                     {
                         IsDownloading = false;
-                        var result = await
-                            ExceptionHandlerHelper.ShowExceptionDialogIfNeed(this, _dialogService, wrongDeviceType);
+                        await ExceptionHandlerHelper.ShowExceptionDialogIfNeed(this, _dialogService, wrongDeviceType);
                         if (_navigationService.CanGoBack())
                         {
                             _navigationService.Back();
@@ -345,8 +344,7 @@ namespace GarvoNix.Core.ViewModel
                     catch (NoDataException noDataException)
                     {
                         IsDownloading = false;
-                        var result = await
-                            ExceptionHandlerHelper.ShowExceptionDialogIfNeed(this, _dialogService, noDataException);
+                        await ExceptionHandlerHelper.ShowExceptionDialogIfNeed(this, _dialogService, noDataException);
                         if (_navigationService.CanGoBack())
                         {
                             _navigationService.Back();

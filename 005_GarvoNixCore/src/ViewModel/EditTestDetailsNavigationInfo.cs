@@ -9,8 +9,7 @@ namespace GarvoNix.Core.ViewModel
 
         public static EditTestDetailsNavigationInfo createNavationInfoForTest(TestDetails details)
         {
-            var navInfo = new EditTestDetailsNavigationInfo { DeviceId = details.DeviceId, TestId = details.Id };
-            return navInfo;
+            return new EditTestDetailsNavigationInfo { DeviceId = details.DeviceId, TestId = details.Id };
         }
 
         public static EditTestDetailsNavigationInfo NewTest(DeviceId deviceId)

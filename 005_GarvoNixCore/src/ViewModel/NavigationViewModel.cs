@@ -272,14 +272,12 @@ namespace GarvoNix.Core.ViewModel
                     break;
             }
             // Any status but LoggedIn, including those the switch ignores, turns syncing off.
-            var LogedIn = msg.Content.Status == LoginStatusEnum.LoggedIn;
-            _canSync = LogedIn;
+            _canSync = msg.Content.Status == LoginStatusEnum.LoggedIn;
             OnPropertyChanged("CanSync");
         }
 
         private void HandleSyncMessage(NotificationMessage<SyncResult> syncResultMessage)
         {
-            var result = syncResultMessage.Content;
             UpdateUI();
         }
 

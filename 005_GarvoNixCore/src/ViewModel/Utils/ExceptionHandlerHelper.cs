@@ -22,10 +22,9 @@ namespace GarvoNix.Core.ViewModel.Utils
 			}
 			else
 			{
-				bool res = await dialogService.ShowMessage(
+				return await dialogService.ShowMessage(
 					string.Format(Resources.UnexpectedErrorMessageTemplate, exception.Message),
 					Resources.Error, Resources.SendReport, Resources.Cancel, null);
-				return res;
 			}
 
 			return false;
