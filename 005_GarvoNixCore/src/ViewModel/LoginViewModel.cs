@@ -91,8 +91,8 @@ namespace GarvoNix.Core.ViewModel
                 _userSettings.CompanyName = profile?.CompanyName ?? _userSettings.CompanyName;
                 _userSettings.TimeZoneId = profile?.TimeZoneId ?? _userSettings.TimeZoneId;
                 _userSettings.UnitOfMeasarue = profile?.UnitOfMeasure ?? _userSettings.UnitOfMeasarue;
-                var timeZoneAbbr = timeZones.FirstOrDefault((t) => t.Id.Equals(_userSettings.TimeZoneId));
-                _userSettings.TimeZoneAbbr = timeZoneAbbr?.Abbr;
+                var timeZone = timeZones.FirstOrDefault((t) => t.Id.Equals(_userSettings.TimeZoneId));
+                _userSettings.TimeZoneAbbr = timeZone?.Abbr;
             }
             catch (Exception)
             {

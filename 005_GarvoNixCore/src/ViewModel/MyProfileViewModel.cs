@@ -434,8 +434,8 @@ namespace GarvoNix.Core.ViewModel
                         _userSettings.CompanyName = _profile.CompanyName;
                         _userSettings.UnitOfMeasarue = _profile.UnitOfMeasure;
                         _userSettings.TimeZoneId = _profile.TimeZoneId;
-                        var timeZoneAbbr = _timeZones.FirstOrDefault(t => t.Id.Equals(_profile.TimeZoneId));
-                        _userSettings.TimeZoneAbbr = timeZoneAbbr?.Abbr;
+                        var timeZone = _timeZones.FirstOrDefault(t => t.Id.Equals(_profile.TimeZoneId));
+                        _userSettings.TimeZoneAbbr = timeZone?.Abbr;
 
                         var message = new ProfileChanged
                         {
@@ -508,8 +508,8 @@ namespace GarvoNix.Core.ViewModel
             if (!Equals(_userSettings.TimeZoneId, _profile.TimeZoneId))
             {
                 _userSettings.TimeZoneId = _profile.TimeZoneId;
-                var timeZoneAbbr = _timeZones.FirstOrDefault(t => t.Id.Equals(_profile.TimeZoneId));
-                _userSettings.TimeZoneAbbr = timeZoneAbbr?.Abbr;
+                var timeZone = _timeZones.FirstOrDefault(t => t.Id.Equals(_profile.TimeZoneId));
+                _userSettings.TimeZoneAbbr = timeZone?.Abbr;
                 isNeedMessage = true;
             }
             if (isNeedMessage)
