@@ -229,8 +229,8 @@ namespace GarvoNix.Core.ViewModel
 
         private async Task ShowError(Exception ex)
         {
-            bool res = await ExceptionHandlerHelper.ShowExceptionDialogIfNeed(this, _dialogService, ex);
-            if (res)
+            bool isReportNeed = await ExceptionHandlerHelper.ShowExceptionDialogIfNeed(this, _dialogService, ex);
+            if (isReportNeed)
             {
                 ExceptionHandlerHelper.SendReportAboutException(this, ex);
             }

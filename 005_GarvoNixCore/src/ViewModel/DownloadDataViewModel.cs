@@ -353,9 +353,9 @@ namespace GarvoNix.Core.ViewModel
                     catch (Exception exception)
                     {
                         IsDownloading = false;
-                        var result =
+                        var isReportNeed =
                              await ExceptionHandlerHelper.ShowExceptionDialogIfNeed(this, _dialogService, exception);
-                        if (result)
+                        if (isReportNeed)
                         {
                             ExceptionHandlerHelper.SendReportAboutException(this, exception);
                         }

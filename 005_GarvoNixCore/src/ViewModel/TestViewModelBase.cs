@@ -83,8 +83,8 @@ namespace GarvoNix.Core.ViewModel
 
         protected async System.Threading.Tasks.Task ShowError(Exception ex)
         {
-            bool res = await ExceptionHandlerHelper.ShowExceptionDialogIfNeed(this, _dialogService, ex);
-            if (res)
+            bool isReportNeed = await ExceptionHandlerHelper.ShowExceptionDialogIfNeed(this, _dialogService, ex);
+            if (isReportNeed)
             {
                 ExceptionHandlerHelper.SendReportAboutException(this, ex);
             }

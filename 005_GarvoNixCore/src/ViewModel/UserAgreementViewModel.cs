@@ -55,8 +55,8 @@ namespace GarvoNix.Core.ViewModel
             }
             catch (Exception ex)
             {
-                bool res = await ExceptionHandlerHelper.ShowExceptionDialogIfNeed(this, _dialogService, ex);
-                if (res)
+                bool isReportNeed = await ExceptionHandlerHelper.ShowExceptionDialogIfNeed(this, _dialogService, ex);
+                if (isReportNeed)
                 {
                     ExceptionHandlerHelper.SendReportAboutException(this, ex);
                 }

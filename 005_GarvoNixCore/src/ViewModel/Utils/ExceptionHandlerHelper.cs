@@ -32,8 +32,8 @@ namespace GarvoNix.Core.ViewModel.Utils
 
 		public static async Task ShowEndSendReport(object sender, IDialogService dialogService, Exception exception)
 		{
-			var res = await ShowExceptionDialogIfNeed(sender, dialogService, exception);
-			if (res)
+			var isReportNeed = await ShowExceptionDialogIfNeed(sender, dialogService, exception);
+			if (isReportNeed)
 			{
 				SendReportAboutException(sender, exception);
 			}
