@@ -64,9 +64,9 @@ namespace GarvoNix.Core.ViewModel
 
         public void OnActivate(object param)
         {
-            var d = param as DeviceId;
-            Debug.WriteLine($"Activating {nameof(DeviceInfoViewModel)} for device: {d}");
-            PopulateDevice(d);
+            var deviceId = param as DeviceId;
+            Debug.WriteLine($"Activating {nameof(DeviceInfoViewModel)} for device: {deviceId}");
+            PopulateDevice(deviceId);
         }
 
         public void OnDeactivate(object param)

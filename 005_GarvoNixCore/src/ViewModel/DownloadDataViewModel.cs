@@ -296,12 +296,12 @@ namespace GarvoNix.Core.ViewModel
                                 // If the response is negative, reload the device and set all data of the test to blank
                                 _testController.ClearDownloadedData(existedTestId);
 
-                                var existedTestDetailed2 = _testController.GetTestDetails(existedTestId);
-                                if (existedTestDetailed2.ExtId != null)
+                                var existedTestDetailed = _testController.GetTestDetails(existedTestId);
+                                if (existedTestDetailed.ExtId != null)
                                 {
-                                    existedTestDetailed2.ExtId = null;
+                                    existedTestDetailed.ExtId = null;
                                 }
-                                _testController.UpdateTestDetails(existedTestId, existedTestDetailed2);
+                                _testController.UpdateTestDetails(existedTestId, existedTestDetailed);
 
                                 // Continue work with new tests
                             }

@@ -18,13 +18,13 @@ namespace GarvoNix.Core.ViewModel.Utils
 		private static TimeZoneInfo GetTimeZoneInfo()
 		{
 			var settings = ServiceLocator.Current.GetInstance<IUserSettings>();
-			var res = TimeZoneInfo.Local;
+			var timeZone = TimeZoneInfo.Local;
 			if (!string.IsNullOrEmpty(settings.TimeZoneId))
 			{
-				res = GetTimeZoneInfoForTzdbId(settings.TimeZoneId) ?? res;
+				timeZone = GetTimeZoneInfoForTzdbId(settings.TimeZoneId) ?? timeZone;
 			}
 
-			return res;
+			return timeZone;
 		}
 
 		public static DateTimeOffset? UtcTimeToDisplayTime(DateTimeOffset? original)
