@@ -2,9 +2,7 @@
  * Code-behind for the ActiveDeviceDownloadDataView control; its constructor loads the XAML markup,
  * connecting named elements and any declared event handlers.
  */
-using System.Windows;
 using System.Windows.Controls;
-using GarvoNix.WPF.Views;
 
 namespace GarvoNix.WPF.Views
 {

@@ -3,9 +3,7 @@
  * reacts to selection changes.
  */
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
 using GarvoNix.Core.ViewModel;
-using Spruce.DataLayer;
 
 namespace GarvoNix.WPF.Views
 {

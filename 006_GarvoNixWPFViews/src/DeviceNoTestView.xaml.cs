@@ -2,7 +2,6 @@
  * Code-behind for the DeviceNoTestView control; the constructor loads the XAML-declared layout and
  * adds no other logic.
  */
-using System.Windows;
 using System.Windows.Controls;
 
 namespace GarvoNix.WPF.Views

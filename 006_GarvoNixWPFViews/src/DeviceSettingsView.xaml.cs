@@ -3,8 +3,6 @@
  * XAML layout and wires up named elements.
  */
 using System.Windows.Controls;
-using Spruce.DataLayer;
-using GarvoNix.Core.ViewModel;
 
 namespace GarvoNix.WPF.Views
 {

@@ -2,7 +2,6 @@
  * Code-behind for the DeviceTestSelectedView control; construction only loads its XAML markup and
  * connects any handlers declared there.
  */
-using System.Windows;
 using System.Windows.Controls;
 
 namespace GarvoNix.WPF.Views

@@ -3,7 +3,6 @@
  * lives in markup and bindings.
  */
 using System.Windows.Controls;
-using GarvoNix.Core.ViewModel;
 
 namespace GarvoNix.WPF.Views
 {

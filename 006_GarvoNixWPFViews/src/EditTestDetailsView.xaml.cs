@@ -2,8 +2,6 @@
  * Code-behind for the edit test details control; its constructor loads the XAML layout.
  */
 using System.Windows.Controls;
-using System.Windows;
-using Spruce.DataLayer;
 
 namespace GarvoNix.WPF.Views
 {

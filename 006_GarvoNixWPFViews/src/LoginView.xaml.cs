@@ -3,8 +3,6 @@
  * behaviour comes from markup and bindings.
  */
 using System.Windows.Controls;
-using GalaSoft.MvvmLight.Messaging;
-using GarvoNix.Core.Messages;
 
 namespace GarvoNix.WPF.Views
 {

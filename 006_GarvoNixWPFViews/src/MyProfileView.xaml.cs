@@ -2,7 +2,6 @@
  * Code-behind for the profile control; construction loads the XAML-declared layout and nothing
  * further.
  */
-using System.Windows;
 using System.Windows.Controls;
 
 namespace GarvoNix.WPF.Views

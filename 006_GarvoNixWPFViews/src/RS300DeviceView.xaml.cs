@@ -2,7 +2,6 @@
  * Code-behind for the RS300 device control; its constructor loads the XAML-declared layout, and
  * the class adds no logic of its own.
  */
-using Spruce.DataLayer;
 using System.Windows.Controls;
 
 namespace GarvoNix.WPF.Views
