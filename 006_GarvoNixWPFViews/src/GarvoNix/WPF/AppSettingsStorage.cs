@@ -15,7 +15,6 @@ namespace GarvoNix.WPF
 
     using Spruce.BusinessLayer;
     using Spruce.BusinessLayer.Interfaces;
-    using Spruce.BusinessLayer.Model;
     using Spruce.BusinessLayer.Model.Session;
     using Spruce.BusinessLayer.Model.Settings;
     using Spruce.DataLayer;

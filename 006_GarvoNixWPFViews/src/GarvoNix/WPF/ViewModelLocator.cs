@@ -20,15 +20,12 @@ namespace GarvoNix.WPF
 
     using CommonServiceLocator;
 
-    using GalaSoft.MvvmLight;
     using GalaSoft.MvvmLight.Ioc;
     using GalaSoft.MvvmLight.Views;
 
     using Spruce.BusinessLayer;
-    using Spruce.BusinessLayer.Exceptions;
     using Spruce.BusinessLayer.Interfaces;
     using Spruce.BusinessLayer.Model.Settings;
-    using Spruce.BusinessLayer.WebsiteApi;
     using Spruce.DataLayer;
     using Spruce.Mocks;
     using Spruce.Parser;
