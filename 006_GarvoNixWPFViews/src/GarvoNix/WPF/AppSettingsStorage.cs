@@ -35,7 +35,7 @@ namespace GarvoNix.WPF
             // separates entries and empty entries are dropped, so "a,,b|c" gives three entries. A
             // null setting leaves mocks null, and the ?? turns that into an empty array, so Mocks
             // is never null.
-            conf.Mocks = (IList<string>) mocks ?? new string[0];
+            conf.Mocks = mocks ?? new string[0];
 
             conf.SyncInterval = Settings.Default.SyncInterval;
             conf.LogDeviceData = Settings.Default.LogDeviceOutput;
