@@ -41,7 +41,7 @@ namespace GarvoNix.WPF
             conf.LogDeviceData = Settings.Default.LogDeviceOutput;
 
             // setup device output encoding
-            StringCollection stringCollection = Settings.Default.DeviceEncoding;
+            StringCollection encodingRecords = Settings.Default.DeviceEncoding;
             // These are the defaults for every listed device type: RS300 alone uses
             // Encoding.Unicode (UTF-16 little-endian), the rest UTF-8. Records from DeviceEncoding
             // below overwrite entries, and a type not mentioned there keeps its default.
@@ -55,7 +55,7 @@ namespace GarvoNix.WPF
                                       { DeviceType.RS800, Encoding.UTF8 },
                                       { DeviceType.SN1027, Encoding.UTF8 }
                                   };
-            foreach (string record in stringCollection)
+            foreach (string record in encodingRecords)
             {
                 // Each record is a type name, optionally followed by an encoding name. For
                 // example, "RS300;utf-8" maps RS300 to UTF-8, replacing its UTF-16 default. A
