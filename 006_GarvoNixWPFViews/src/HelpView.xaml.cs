@@ -25,15 +25,15 @@ namespace GarvoNix.WPF.Views
         /// Set on the first Navigating event and never reset, so only one navigation runs in place
         /// for each control instance.
         /// </summary>
-        private bool willNavigate;
+        private bool hasNavigated;
 
         private void WebBrowser_OnNavigating(object sender, NavigatingCancelEventArgs e)
         {
 
 
-            if (this.willNavigate == false)
+            if (this.hasNavigated == false)
             {
-                this.willNavigate = true;
+                this.hasNavigated = true;
             }
             else
             {
